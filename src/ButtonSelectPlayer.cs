@@ -1,0 +1,19 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class ButtonSelectPlayer : MonoBehaviour {
+    public Image _renderButton;
+    public Sprite[] _imgIcon;
+
+    public GameObject _PanelSelect;
+
+	// Update is called once per frame
+	void Update () {
+        int indexAge = PlayerPrefs.GetInt("IndexCharacterCurrent");
+        _renderButton.sprite = _imgIcon[indexAge];
+	}
+    public void Show()
+    {
+        _PanelSelect.SetActive(true);
+    }
+}

@@ -1,0 +1,13 @@
+using UnityEngine;
+
+namespace DG.Tweening
+{
+    public static class  DOTweenAnimationExtensions
+    {
+        public static bool IsSameOrSubclassOf<T>(this Component t)
+        {
+            bool b = t is T ;
+            return b;
+        }
+    }
+}

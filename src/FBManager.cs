@@ -1,0 +1,52 @@
+using UnityEngine;
+using Facebook.Unity;
+using System.Collections.Generic;
+
+public class FBManager : Rooster.SingletonGame<FBManager>
+{
+    public bool InitFacebook;
+    public bool InitAdFlyer;
+
+    public string googleProject;
+
+
+    [Header("AdFlyer Settings")]
+    public string adFlyerKey;
+
+    private void Start()
+    {
+        // When the SDK is already initialized, activation is logged at once. Otherwise it is
+        // logged in the Init callback.
+        if(InitFacebook)
+        {
+            if (FB.IsInitialized)
+            {
+                FB.LogAppEvent("fb_mobile_activate_app", parameters: null);
+                FB.ActivateApp();
+            }
+            else {
+                //Handle FB.Init
+                FB.Init(() =>
+                {
+                    FB.LogAppEvent("fb_mobile_activate_app", null, null);
+                    FB.ActivateApp();
+                });
+            }                      
+           
+        } 
+    }
+
+    public void InviteFriend()
+    {
+    }
+
+    public void PostFeed(string message, string name, string description, string link, string picture)
+    {
+    }
+
+    static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive)
+    {
+      
+    }
+   
+}

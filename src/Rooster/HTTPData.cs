@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+
+using System.Linq;
+
+namespace Rooster
+{
+    public class HTTPData
+    {
+        /// <summary>
+        /// Keys and values must have equal length, or an empty dictionary is returned. A repeated
+        /// key makes Add throw.
+        /// </summary>
+        public static Dictionary<string,string> CreateData(string[] keys, string[] values)
+        {
+            if (keys.Length < values.Length || keys.Length > values.Length)
+                return new Dictionary<string, string>();
+
+            Dictionary<string,string> dict = new Dictionary<string, string>();
+            for (int i = 0; i < keys.Length; i++)
+            {
+                dict.Add(keys[i], values[i]);                
+            }
+            return dict;
+        }
+
+        /// <summary>
+        /// Pairs are joined as-is, for example {a:1,b:2} gives "?a=1&amp;b=2". An empty dictionary
+        /// gives "?".
+        /// </summary>
+        public static string GenerateURL(Dictionary<string,string> data)
+        {
+            string url = "?" + string.Join("&", data.Select(x=> x.Key + "=" + x.Value).ToArray());
+            return url;
+        }
+    }
+}

@@ -1,0 +1,68 @@
+using PathologicalGames;
+using UnityEngine;
+
+namespace Rooster
+{
+ 
+    public static class PoolUtils
+    {
+        /// <summary>
+        /// A pool with this name must be registered in PoolManager before any spawn or despawn.
+        /// </summary>
+        public const string POOL_KEY = "Pools";
+
+        /// <summary>
+        /// Returns null if the spawned object has no component of type T. The instance is still
+        /// spawned.
+        /// </summary>
+        public static T Spawn<T>(Transform transform, Vector3 position, Quaternion rotation) where T : Component
+        {
+            var spawn = PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation);
+            var compo = spawn.GetComponent<T>();
+            return compo;
+        }
+
+        public static T Spawn<T>(string prefapName, Vector3 position, Quaternion rotation) where T : Component
+        {
+            var spawn = PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation);
+            var compo = spawn.GetComponent<T>();
+            return compo;
+        }
+
+        public static Transform Spawn(string prefapName, Vector3 position, Quaternion rotation)
+        {
+            var spawn = PoolManager.Pools[POOL_KEY].Spawn(prefapName, position, rotation);
+            return spawn;
+        }
+
+        public static Transform Spawn(Transform transform, Vector3 position, Quaternion rotation)
+        {
+            var spawn = PoolManager.Pools[POOL_KEY].Spawn(transform, position, rotation);
+            return spawn;
+        }
+
+        /// <summary>
+        /// Inactive objects are skipped, so despawning twice does not hand the same instance back
+        /// to the pool again.
+        /// </summary>
+        public static void Despawn(Transform transform) {
+            if (transform.gameObject.activeSelf) {
+				
+                PoolManager.Pools[POOL_KEY].Despawn ( transform);
+			
+			}
+         
+        }
+
+        /// <summary>
+        /// Despawns after the given delay in seconds.
+        /// </summary>
+        public static void Despawn(Transform transform, float time) {
+            if (transform.gameObject.activeSelf) {
+
+				PoolManager.Pools [POOL_KEY].Despawn (transform, time);
+            }
+            
+        }
+    }
+}

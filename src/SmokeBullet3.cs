@@ -1,0 +1,13 @@
+using PathologicalGames;
+using UnityEngine;
+
+public class SmokeBullet3 : MonoBehaviour
+{
+    public void DespawnSmoke()
+    {
+        // The smoke must belong to the "Boss3Bullet" pool. It is parented back under that pool's
+        // transform when despawned.
+        string name = "Boss3Bullet";
+        PoolManager.Pools[name].Despawn(transform, PoolManager.Pools[name].transform);
+    }
+}
