@@ -38,10 +38,12 @@ public class FBManager : Rooster.SingletonGame<FBManager>
 
     public void InviteFriend()
     {
+        FB.AppRequest("Come and play with me!", title: "Invite Friends");
     }
 
     public void PostFeed(string message, string name, string description, string link, string picture)
     {
+        FB.FeedShare(link: new System.Uri(link), linkName: name, linkCaption: message, linkDescription: description, picture: new System.Uri(picture));
     }
 
     static void HandleNotification(string message, Dictionary<string, object> additionalData, bool isActive)

@@ -45,7 +45,7 @@ public static class GameData
 	/// </summary>
 	public static void Init()
 	{
-		PlayerPrefs.SetInt("UnlocCharacter0", 1);
+		PlayerPrefs.SetInt("UnlockCharacter0", 1);
 		LoadShopData();
 		GetCoin();
 		LoadSoundState();

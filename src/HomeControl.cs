@@ -1,3 +1,4 @@
+using Rooster;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -96,7 +96,8 @@ public class PoolEnemy : MonoBehaviour
 
     void Spawn(int index)
     {
-       
-        
+        string[] names = { "MO1Enemy", "MO2Enemy", "MO3Enemy", "MO4Enemy", "MO5Enemy", "MO6Enemy", "ChuotChui", "BinhBonus", "Gift" };
+        // Enemies come from the "Enemy" pool, the bottle and the gift from the "Item" pool.
+        ObjectPoolingCurrent = PoolManager.Pools[index < 7 ? "Enemy" : "Item"].Spawn(names[index], transform.position, Quaternion.identity);
     }
 }

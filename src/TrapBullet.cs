@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Serialization;
 
 /// <summary>
 /// Launches a pooled bullet straight up every 2.5 to 3 seconds for as long as this object is

@@ -1,6 +1,5 @@
 using DG.Tweening;
 using UnityEngine;
-using UnityEngine.Serialization;	
 
 /// <summary>
 /// Moves up and down between the Y values of waypoints 0 and 1, pausing 1s before rising and 0.5s

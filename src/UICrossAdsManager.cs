@@ -1,3 +1,4 @@
+using Rooster;
 using UnityEngine;
 using DG.Tweening;
 using UnityEngine.UI;

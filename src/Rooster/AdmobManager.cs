@@ -91,10 +91,23 @@ namespace Rooster
             {
                 return;
             }
+            // The first call requests the banner, which shows itself once loaded.
+            if (bannerView == null)
+            {
+                RequestBanner();
+            }
+            else
+            {
+                bannerView.Show();
+            }
         }
 
         public void HideBanner()
         {
+            if (bannerView != null)
+            {
+                bannerView.Hide();
+            }
         }
 
         /// <summary>

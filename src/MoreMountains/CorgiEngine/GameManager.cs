@@ -547,7 +547,7 @@ namespace MoreMountains.CorgiEngine
 		public void NoRateGame()
 		{
 			SoundManager2.Instance.PlaySound(SoundTouch, transform.position);
-			UIManager.Instance.ShowPopupRate();
+			UIManager.Instance.ClosePopupRate();
 			NextScreen(false);			
 		}
 

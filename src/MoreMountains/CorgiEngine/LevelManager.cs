@@ -179,8 +179,7 @@ namespace MoreMountains.CorgiEngine
             }
             else
             {
-                // This key has no level index, unlike the one read above.
-                PlayerPrefs.SetInt("PlayGameContinue", 0);
+                PlayerPrefs.SetInt("PlayGameContinue"+IndexLevel, 0);
                 GameManager.Instance.LoadStar(); // Load số sao nhận được ở level
             }
         }
@@ -278,8 +277,6 @@ namespace MoreMountains.CorgiEngine
 		{
 			PlayerPrefs.SetInt("IndexCheckPoint"+ IndexLevel, 0);
 			PlayerPrefs.SetInt("IsCheckPointInSubLevel"+IndexLevel, 1);
-			// The same key is written 1 and then 0, so it always ends at 0.
-			PlayerPrefs.SetInt("IsCheckPointInSubLevel"+IndexLevel, 0);
 		}
 
 		void Update()

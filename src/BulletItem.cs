@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Bullet pickup; the level editor finds it by type.
+/// </summary>
+public class BulletItem : MonoBehaviour
+{
+}
