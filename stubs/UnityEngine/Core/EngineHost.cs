@@ -38,6 +38,8 @@ namespace UnityEngine
         {
             EngineCore.Reset();
             QuitRequested = false;
+            HttpProxy = null;
+            dataPath = null;
             OpenedUrls.Clear();
             Blits.Clear();
             Errors.Clear();
