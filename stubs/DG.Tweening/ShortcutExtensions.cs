@@ -8,24 +8,12 @@ namespace DG.Tweening
     {
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float s = 0f;
-            return TweenManager.Add(target, duration, () => s = target.position.y, p =>
-            {
-                Vector3 v = target.position;
-                v.y = Lerp(s, endValue, p, snapping);
-                target.position = v;
-            });
+            return To(target, endValue, duration, snapping, () => target.position.y, y => target.position = new Vector3(target.position.x, y, target.position.z));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            float s = 0f;
-            return TweenManager.Add(target, duration, () => s = target.localPosition.y, p =>
-            {
-                Vector3 v = target.localPosition;
-                v.y = Lerp(s, endValue, p, snapping);
-                target.localPosition = v;
-            });
+            return To(target, endValue, duration, snapping, () => target.localPosition.y, y => target.localPosition = new Vector3(target.localPosition.x, y, target.localPosition.z));
         }
 
         public static Tweener DOScale(this Transform target, float endValue, float duration)
@@ -59,24 +47,12 @@ namespace DG.Tweening
 
         public static Tweener DOAnchorPosX(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            float s = 0f;
-            return TweenManager.Add(target, duration, () => s = target.anchoredPosition.x, p =>
-            {
-                Vector2 v = target.anchoredPosition;
-                v.x = Lerp(s, endValue, p, snapping);
-                target.anchoredPosition = v;
-            });
+            return To(target, endValue, duration, snapping, () => target.anchoredPosition.x, x => target.anchoredPosition = new Vector2(x, target.anchoredPosition.y));
         }
 
         public static Tweener DOAnchorPosY(this RectTransform target, float endValue, float duration, bool snapping = false)
         {
-            float s = 0f;
-            return TweenManager.Add(target, duration, () => s = target.anchoredPosition.y, p =>
-            {
-                Vector2 v = target.anchoredPosition;
-                v.y = Lerp(s, endValue, p, snapping);
-                target.anchoredPosition = v;
-            });
+            return To(target, endValue, duration, snapping, () => target.anchoredPosition.y, y => target.anchoredPosition = new Vector2(target.anchoredPosition.x, y));
         }
 
         public static Tweener DOColor(this Image target, Color endValue, float duration)
@@ -84,6 +60,13 @@ namespace DG.Tweening
             Color s = Color.white;
             return TweenManager.Add(target, duration, () => s = target.color, p => target.color = new Color(
                 Lerp(s.r, endValue.r, p), Lerp(s.g, endValue.g, p), Lerp(s.b, endValue.b, p), Lerp(s.a, endValue.a, p)));
+        }
+
+        // One float of the target, read when the tween starts and written each step.
+        private static Tweener To(Object target, float endValue, float duration, bool snapping, System.Func<float> get, System.Action<float> set)
+        {
+            float s = 0f;
+            return TweenManager.Add(target, duration, () => s = get(), p => set(Lerp(s, endValue, p, snapping)));
         }
 
         private static float Lerp(float a, float b, float p, bool snapping = false)
