@@ -134,8 +134,9 @@ public class ShopManager : MonoBehaviour
             }
         }
         // Coin is reloaded from GameData every frame. A purchase that lowers Coin but does not
-        // reach GameData before the next frame is overwritten here. So each buy also passes the
-        // new value to GameManager.OnUpdateCoin.
+        // reach GameData before the next frame is overwritten here. So each buy also saves the
+        // new value: the home and map shops with GameData.SaveCoin, the level's through
+        // GameManager.OnUpdateCoin.
         Coin = GameData.GetCoin();
         TxtTotalCoin.text = Coin + "";
     }
@@ -338,7 +339,14 @@ public class ShopManager : MonoBehaviour
             {
                 Coin += CoinInapps[Index];
                 TxtTotalCoin.text = Coin + "";
-                GameManager.Instance.OnUpdateCoin(Coin);
+                if (IsShopHome || IsShopMap)
+                {
+                    GameData.SaveCoin(Coin);
+                }
+                else
+                {
+                    GameManager.Instance.OnUpdateCoin(Coin);
+                }
                 // Unlike the item tips, this one animates over 0.5 s each way.
                 PanelTip.GetComponent<RectTransform>().DOAnchorPosY(35, 0.5f, false).SetEase(Ease.Linear).OnComplete(() =>
                 {
@@ -429,6 +437,13 @@ public class ShopManager : MonoBehaviour
         yield return new WaitForSeconds(0);
         Coin += 100;
         TxtTotalCoin.text = Coin + "";
-        GameManager.Instance.OnUpdateCoin(Coin);
+        if (IsShopHome || IsShopMap)
+        {
+            GameData.SaveCoin(Coin);
+        }
+        else
+        {
+            GameManager.Instance.OnUpdateCoin(Coin);
+        }
     }
 }

@@ -1,5 +1,8 @@
 using System.Linq;
+using OnePF;
+using Rooster;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -174,6 +177,33 @@ public class MenuJobTests : EngineTest
         Assert.False(Play.Game.IsPause);
         EngineHost.Frame();
         Assert.Equal("440", Play.Ui.TextCoin.text);
+        NoErrors();
+    }
+
+    [Fact]
+    public void Job10_HomeShopSavesVideoAndInappCoins()
+    {
+        SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Home") MenuScene.Home(); };
+        Scene.Make<Intro>("Intro");
+        EngineHost.Run(2.1f);
+        Object.FindObjectOfType<HomeControl>().LoadShop();
+        EngineHost.Frame();
+        GameObject host = Scene.Obj("Shop", null, null, false);
+        ShopManager shop = MenuScene.Shop(host, home: true);
+        host.SetActive(true);
+        Scene.Make<AdmobManager>("AdmobManager", a => a.admobConfig.showType = 1);
+        EngineHost.Frame();
+        shop.GetFreeCoin();
+        EngineHost.Frames(3);
+        Assert.Equal(600, GameData.GetCoin());
+        Assert.Equal("600", shop.TxtTotalCoin.text);
+        shop.OnBtBuyInappClickEvent(0);
+        EngineHost.Frame();
+        Assert.Equal(600, PlayerPrefs.GetInt("coin_data"));
+        OpenIAB.SucceedNextPurchase();
+        shop.OnBtBuyInappClickEvent(0);
+        EngineHost.Frame();
+        Assert.Equal(1600, PlayerPrefs.GetInt("coin_data"));
         NoErrors();
     }
 }
