@@ -180,21 +180,11 @@ public class UIManager : MonoBehaviour
     void ShowFinishLevel(string message)
     {
         SetOpen(GuiFinishLevel, true);
-        FishLevelPopup popup = FindPopup(GuiFinishLevel.transform);
+        FishLevelPopup popup = GuiFinishLevel.GetComponentInChildren<FishLevelPopup>(true);
         if (popup != null)
         {
             popup.gameObject.SendMessage(message);
         }
-    }
-
-    static FishLevelPopup FindPopup(Transform t)
-    {
-        FishLevelPopup popup = t.GetComponent<FishLevelPopup>();
-        for (int i = 0; popup == null && i < t.childCount; i++)
-        {
-            popup = FindPopup(t.GetChild(i));
-        }
-        return popup;
     }
 
     static bool IsOpen(GameObject panel)
