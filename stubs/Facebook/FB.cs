@@ -9,7 +9,6 @@ namespace Facebook.Unity
 
     public interface IResult
     {
-        bool Cancelled { get; }
         string Error { get; }
     }
 
@@ -18,7 +17,6 @@ namespace Facebook.Unity
 
     public class FBResult : IAppRequestResult, IShareResult
     {
-        public bool Cancelled { get; set; }
         public string Error { get; set; }
     }
 

@@ -72,8 +72,6 @@ namespace GoogleMobileAds.Api
         public event EventHandler<EventArgs> OnAdClosed;
 
         public string AdUnitId { get; protected set; }
-        public AdRequest LastRequest { get; private set; }
-        public int ShowCount { get; private set; }
         public bool Destroyed { get; private set; }
         protected bool loaded;
 
@@ -84,7 +82,6 @@ namespace GoogleMobileAds.Api
 
         protected void Load(AdRequest request)
         {
-            LastRequest = request;
             loaded = !NoFill && !Destroyed;
             if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
             else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = "No fill" });
@@ -95,7 +92,6 @@ namespace GoogleMobileAds.Api
         {
             if (!loaded) return;
             loaded = false;
-            ShowCount++;
             OnAdOpening?.Invoke(this, EventArgs.Empty);
             if (whileOpen != null) whileOpen();
             OnAdClosed?.Invoke(this, EventArgs.Empty);

@@ -35,13 +35,9 @@ namespace OnePF
         public override string ToString() { return "Purchase " + Sku; }
     }
 
+    // The store stand-in holds no purchases, so the inventory is always empty.
     public class Inventory
     {
-        readonly List<Purchase> purchases = new List<Purchase>();
-
-        public List<Purchase> GetAllPurchases() { return new List<Purchase>(purchases); }
-        public bool HasPurchase(string sku) { return purchases.Exists(p => p.Sku == sku); }
-        public override string ToString() { return "Inventory (" + purchases.Count + " purchases)"; }
     }
 
 #pragma warning disable CS0414 // events the store stand-in never raises, kept for the callers
@@ -83,7 +79,6 @@ namespace OnePF
     {
         public static Options InitOptions { get; private set; }
         public static List<(string sku, string storeName, string storeSku)> MappedSkus { get; } = new List<(string, string, string)>();
-        public static List<string> PurchaseRequests { get; } = new List<string>();
         public static List<string> Consumed { get; } = new List<string>();
         static bool succeedNext;
 
@@ -93,7 +88,6 @@ namespace OnePF
             {
                 InitOptions = null;
                 MappedSkus.Clear();
-                PurchaseRequests.Clear();
                 Consumed.Clear();
                 succeedNext = false;
             };
@@ -123,7 +117,6 @@ namespace OnePF
 
         public static void purchaseProduct(string sku, string developerPayload = "")
         {
-            PurchaseRequests.Add(sku);
             if (!succeedNext)
             {
                 OpenIABEventManager.PurchaseFailed(1, "Purchase not completed");

@@ -1,5 +1,4 @@
-// Stand-in for the 2D camera package ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): keeps the targets, shakes and boundaries it is given.
-using System.Collections.Generic;
+// Stand-in for the 2D camera package ProCamera2D (Com.LuisPedroFonseca.ProCamera2D): hands back the targets it is given and keeps the boundaries; a shake moves nothing.
 using UnityEngine;
 
 namespace Com.LuisPedroFonseca.ProCamera2D
@@ -14,10 +13,6 @@ namespace Com.LuisPedroFonseca.ProCamera2D
 
     public class ProCamera2D : MonoBehaviour
     {
-        private readonly List<CameraTarget> targets = new List<CameraTarget>();
-
-        public IList<CameraTarget> CameraTargets => targets.AsReadOnly();
-
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f,
             float duration = 0f, Vector2 targetOffset = default(Vector2))
         {
@@ -28,18 +23,14 @@ namespace Com.LuisPedroFonseca.ProCamera2D
                 TargetInfluenceV = targetInfluenceV,
                 TargetOffset = targetOffset
             };
-            targets.Add(t);
             return t;
         }
     }
 
     public class ProCamera2DShake : MonoBehaviour
     {
-        public int ShakeCount { get; private set; }
-
         public void Shake()
         {
-            ShakeCount++;
         }
     }
 

@@ -35,16 +35,11 @@ namespace Spine
     public class AnimationState
     {
         private readonly Dictionary<int, TrackEntry> tracks = new Dictionary<int, TrackEntry>();
-        private readonly Func<string, float> durationOf;
 
-        public AnimationState(Func<string, float> durationOf)
-        {
-            this.durationOf = durationOf;
-        }
-
+        // There is no animation data here, so every animation lasts 1 s.
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
-            Animation a = new Animation { name = animationName, duration = durationOf(animationName) };
+            Animation a = new Animation { name = animationName, duration = 1f };
             TrackEntry e = new TrackEntry { animation = a, loop = loop };
             tracks[trackIndex] = e;
             return e;
@@ -74,20 +69,8 @@ namespace Spine.Unity
         public Skeleton skeleton { get; } = new Skeleton();
     }
 
-    // Animation lengths come from durations (filled by the host, per instance); unknown animations last 1 s.
     public class SkeletonGraphic : MonoBehaviour
     {
-        public Dictionary<string, float> durations { get; } = new Dictionary<string, float>();
-        public AnimationState AnimationState { get; }
-
-        public SkeletonGraphic()
-        {
-            AnimationState = new AnimationState(n => n != null && durations.TryGetValue(n, out float d) ? d : 1f);
-        }
-
-        public void SetDuration(string animationName, float seconds)
-        {
-            durations[animationName] = seconds;
-        }
+        public AnimationState AnimationState { get; } = new AnimationState();
     }
 }

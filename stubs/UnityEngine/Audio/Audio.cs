@@ -25,32 +25,22 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1f;
         private bool playing;
-        private bool paused;
 
         public bool isPlaying => playing;
 
         public void Play()
         {
             playing = true;
-            paused = false;
         }
 
         public void Pause()
         {
-            paused = playing;
             playing = false;
-        }
-
-        public void UnPause()
-        {
-            playing = playing || paused;
-            paused = false;
         }
 
         public void Stop()
         {
             playing = false;
-            paused = false;
         }
     }
 }

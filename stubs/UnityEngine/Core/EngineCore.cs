@@ -506,11 +506,6 @@ namespace UnityEngine
             return co;
         }
 
-        internal static void StopCoroutine(MonoBehaviour mb, IEnumerator routine)
-        {
-            coroutines.ForEach(co => co.done |= co.owner == mb && co.routine == routine);
-        }
-
         private static bool Alive(Coroutine co)
         {
             MonoBehaviour mb = co.owner;
@@ -605,9 +600,6 @@ namespace UnityEngine
         {
             invokes.ForEach(e => e.cancelled |= e.target == mb && (name == null || e.name == name));
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string name) =>
-            invokes.Exists(e => !e.cancelled && e.target == mb && (name == null || e.name == name));
 
         // As in the engine, Invoke keeps running on a disabled or inactive script, until it is destroyed.
         private static void RunInvokes()

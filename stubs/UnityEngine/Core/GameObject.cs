@@ -215,7 +215,5 @@ namespace UnityEngine
                 }
             }
         }
-
-        public bool isActiveAndEnabled => m_Enabled && go != null && go.activeInHierarchy;
     }
 }

@@ -7,19 +7,6 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => EngineCore.StartCoroutine(this, routine);
 
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null && routine.owner == this)
-            {
-                routine.done = true;
-            }
-        }
-
-        public void StopCoroutine(IEnumerator routine) => EngineCore.StopCoroutine(this, routine);
-
-        // Coroutines remember the epoch they started in; a new epoch ends them.
-        public void StopAllCoroutines() => epoch++;
-
         public void Invoke(string methodName, float time) => EngineCore.AddInvoke(this, methodName, time, -1f);
 
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineCore.AddInvoke(this, methodName, time, repeatRate);
@@ -27,10 +14,6 @@ namespace UnityEngine
         public void CancelInvoke() => EngineCore.CancelInvoke(this, null);
 
         public void CancelInvoke(string methodName) => EngineCore.CancelInvoke(this, methodName);
-
-        public bool IsInvoking() => EngineCore.IsInvoking(this, null);
-
-        public bool IsInvoking(string methodName) => EngineCore.IsInvoking(this, methodName);
 
         public static void print(object message) => Debug.Log(message);
     }

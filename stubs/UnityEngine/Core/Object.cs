@@ -31,8 +31,6 @@ namespace UnityEngine
 
         internal virtual void SetName(string value) => m_Name = value;
 
-        public int GetInstanceID() => id;
-
         public override string ToString() => name + " (" + GetType().FullName + ")";
 
         public override int GetHashCode() => id;

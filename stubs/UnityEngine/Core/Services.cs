@@ -16,8 +16,6 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
 
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-
         public static int frameCount { get; internal set; }
 
         internal static void Reset()
@@ -39,37 +37,24 @@ namespace UnityEngine
 
     public static class Input
     {
-        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+        private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>();
         internal static readonly List<KeyCode> pendingKeys = new List<KeyCode>();
         // A press is kept as button + 1, a release as -(button + 1).
         internal static readonly List<KeyValuePair<int, Vector3>> pendingMouse = new List<KeyValuePair<int, Vector3>>();
-        private static readonly bool[] mDown = new bool[3], mHeld = new bool[3], mUp = new bool[3];
+        private static readonly bool[] mDown = new bool[3], mUp = new bool[3];
 
         public static Vector3 mousePosition { get; private set; }
 
         public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 
-        public static bool GetKey(KeyCode key) => held.Contains(key);
-
-        public static bool GetKeyUp(KeyCode key) => up.Contains(key);
-
         public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && mDown[button];
-
-        public static bool GetMouseButton(int button) => button >= 0 && button < 3 && mHeld[button];
 
         public static bool GetMouseButtonUp(int button) => button >= 0 && button < 3 && mUp[button];
 
-        // A pressed key is down and held for one frame and up the frame after.
+        // A pressed key is down for one frame.
         internal static void BeginFrame()
         {
-            up.UnionWith(held);
-            held.Clear();
-            foreach (KeyCode k in pendingKeys)
-            {
-                down.Add(k);
-                held.Add(k);
-                up.Remove(k);
-            }
+            down.UnionWith(pendingKeys);
             pendingKeys.Clear();
             foreach (KeyValuePair<int, Vector3> e in pendingMouse)
             {
@@ -78,7 +63,6 @@ namespace UnityEngine
                 {
                     mDown[b] |= e.Key > 0;
                     mUp[b] |= e.Key < 0;
-                    mHeld[b] = e.Key > 0;
                     mousePosition = e.Value;
                 }
             }
@@ -88,7 +72,6 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             down.Clear();
-            up.Clear();
             Array.Clear(mDown, 0, 3);
             Array.Clear(mUp, 0, 3);
         }
@@ -96,10 +79,8 @@ namespace UnityEngine
         internal static void Clear()
         {
             EndFrame();
-            held.Clear();
             pendingKeys.Clear();
             pendingMouse.Clear();
-            Array.Clear(mHeld, 0, 3);
             mousePosition = Vector3.zero;
         }
     }

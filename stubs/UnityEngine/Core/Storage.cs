@@ -22,12 +22,6 @@ namespace UnityEngine
 
         public static bool HasKey(string key) => data.ContainsKey(key);
 
-        public static void DeleteKey(string key)
-        {
-            data.Remove(key);
-            Save();
-        }
-
         public static void DeleteAll()
         {
             data.Clear();

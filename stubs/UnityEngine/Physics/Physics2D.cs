@@ -13,7 +13,6 @@ namespace UnityEngine
 
     public class Collider2D : Behaviour
     {
-        public bool isTrigger;
         public Vector2 offset;
 
         // A collider other than a box counts as a unit box.
@@ -45,7 +44,6 @@ namespace UnityEngine
         public float angularVelocity;
         public float gravityScale = 1f;
         public float mass = 1f;
-        public bool isKinematic;
 
         // No integration: a force changes the velocity as one fixed step (0.02 s) would.
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
@@ -100,12 +98,6 @@ namespace UnityEngine
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
         {
             return Cast(origin, Vector2.zero, direction, distance, layerMask);
-        }
-
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-        {
-            RaycastHit2D[] hits = BoxCastAll(origin, size, angle, direction, distance, layerMask);
-            return hits.Length > 0 ? hits[0] : default;
         }
 
         // The cast box is not rotated (angle is ignored).

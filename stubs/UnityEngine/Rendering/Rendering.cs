@@ -21,7 +21,6 @@ namespace UnityEngine
 
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 5f;
 
         // The first active, enabled camera on an object tagged "MainCamera".
@@ -48,13 +47,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             float h = orthographicSize, w = h * aspect;
             return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2f * w, c.y + (p.y / Screen.height - 0.5f) * 2f * h, c.z + p.z);
-        }
-
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            float h = orthographicSize, w = h * aspect;
-            return new Vector3(((p.x - c.x) / (2f * w) + 0.5f) * Screen.width, ((p.y - c.y) / (2f * h) + 0.5f) * Screen.height, p.z - c.z);
         }
     }
 
@@ -101,8 +93,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX;
-        public bool flipY;
 
         // Centred on the position; the sprite's size in units (rect / pixelsPerUnit), else 1x1; times the scale.
         public override Bounds bounds => Box(sprite != null ? sprite.rect.size / sprite.pixelsPerUnit : Vector2.one);
@@ -125,12 +115,6 @@ namespace UnityEngine
             color = source.color;
             mainTexture = source.mainTexture;
             offsets = new Dictionary<string, Vector2>(source.offsets);
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
         }
 
         public Vector2 GetTextureOffset(string propertyName)
@@ -222,10 +206,6 @@ namespace UnityEngine
         public static void DrawLine(Vector3 from, Vector3 to)
         {
         }
-
-        public static void DrawWireCube(Vector3 center, Vector3 size)
-        {
-        }
     }
 
     // Parameters are kept and readable; a trigger reads true through GetBool until reset.
@@ -235,11 +215,7 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value) => values[name] = value;
         public void SetBool(string name, bool value) => values[name] = value;
-        public void SetFloat(string name, float value) => values[name] = value;
         public void SetTrigger(string name) => values[name] = true;
-        public void ResetTrigger(string name) => values[name] = false;
-        public int GetInteger(string name) => values.TryGetValue(name, out object v) && v is int i ? i : 0;
         public bool GetBool(string name) => values.TryGetValue(name, out object v) && v is bool b && b;
-        public float GetFloat(string name) => values.TryGetValue(name, out object v) && v is float f ? f : 0f;
     }
 }

@@ -19,7 +19,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => (calls ??= new List<UnityAction>()).Add(call);
         public void RemoveListener(UnityAction call) => calls?.Remove(call);
-        public void RemoveAllListeners() => calls?.Clear();
 
         public void Invoke()
         {
@@ -44,7 +43,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
 
     public class Image : Graphic
@@ -60,7 +58,6 @@ namespace UnityEngine.UI
         public Sprite sprite;
         public Type type;
         public float fillAmount = 1f;
-        public bool preserveAspect;
 
         public void SetNativeSize()
         {
@@ -74,7 +71,6 @@ namespace UnityEngine.UI
         {
         }
 
-        public bool interactable = true;
         public ButtonClickedEvent onClick = new ButtonClickedEvent();
     }
 }
