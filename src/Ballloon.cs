@@ -75,11 +75,16 @@ public class Ballloon : MonoBehaviour
 
 	/// <summary>
 	/// Damage is checked after the 1 s fuse, within a tighter 2-unit radius, so a player who moves
-	/// away escapes. Afterwards the balloon rises and stops colliding.
+	/// away escapes. Afterwards the balloon rises and stops colliding. A balloon shot during the
+	/// fuse (state 2) does not blast.
 	/// </summary>
 	private IEnumerator Explode()
 	{
 		yield return new WaitForSeconds(1f);
+		if (state == 2)
+		{
+			yield break;
+		}
 		CheckExplode();
 		yield return new WaitForSeconds(0.3f);
 		rid2d.gravityScale = -0.3f;

@@ -69,7 +69,9 @@ public class BlueBird : MonoBehaviour {
         isAttack = true;
         InvokeRepeating("ChangeDirAttack", 0, Random.Range(1f, 2f));
         yield return new WaitForSeconds(8);
-        pool._OnDisable();
+        // A bird shot in the meantime goes back to the pool when Die ends.
+        if (!isDie)
+            pool._OnDisable();
     }
     Vector3 MoveDir;
     void ChangeDirAttack()

@@ -7,9 +7,11 @@ public class CustomImageEffect : MonoBehaviour {
 
 		void OnRenderImage(RenderTexture src,RenderTexture dst)
 		{		
-				// Without a material nothing is copied to dst this frame.
+				// Without a material the frame is copied to dst unchanged.
 				if (EffectMaterial != null) {
 						Graphics.Blit (src, dst, EffectMaterial);
+				} else {
+						Graphics.Blit (src, dst);
 				}
 		}
 		

@@ -167,11 +167,11 @@ public class FightQuest : MonoBehaviour
 
 	/// <summary>
 	/// Spawns one enemy at the next free slot, going round the slots in turn; a taken slot moves on
-	/// and retries.
+	/// and retries. With no config left or every slot taken nothing spawns; the next kill tries again.
 	/// </summary>
 	void CreatEnemy(){
 		// TotalEnemesShow is never raised here, so this cap only holds if set elsewhere.
-		if (TotalEnemesShow >= MaxEnemyShow) {
+		if (TotalEnemesShow >= MaxEnemyShow || Enemies.Count == 0 || !System.Array.Exists (PositionClones, p => p.Value == 0)) {
 			return;
 		}
 		int posIndex = indexPos;
@@ -180,10 +180,13 @@ public class FightQuest : MonoBehaviour
 			// type is 1-based into nameenemypool: type 1 spawns "MO1Enemy".
 			int enemyId = Enemies[IDEnemy].type;
 			if (enemyId == 5 || enemyId == 6) {
-				// At the shooter cap a new random config is drawn; with one config left the cap is
+				// At the shooter cap a new random config is drawn while one that is not a shooter is
+				// left, else nothing spawns until a shooter dies; with one config left the cap is
 				// ignored so the fight can finish.
 				if (CurrentEnemyShootInScreen >= MaxEnemyShootInScreen && Enemies.Count > 1) {
-					CreatEnemy ();
+					if (Enemies.Exists (e => e.type != 5 && e.type != 6)) {
+						CreatEnemy ();
+					}
 				} else {
 					indexPos ++;
 					if (indexPos > PositionClones.Length - 1) {
@@ -208,7 +211,7 @@ public class FightQuest : MonoBehaviour
 				Enemies.RemoveAt (IDEnemy);
 			}
 		} else {
-			// Recursion with no stop: if every slot is taken this never returns.
+			// Ends at a free slot, since the check above returns when every slot is taken.
 			indexPos ++;
 			if (indexPos > PositionClones.Length - 1) {
 				indexPos = 0;

@@ -64,6 +64,8 @@ public class Fish1 : MonoBehaviour
 
 	private bool IsActive;
 
+	private bool IsActiveBeforePause;
+
 	private float DistanceFollow = 4.5f;
 
 	/// <summary>
@@ -110,11 +112,12 @@ public class Fish1 : MonoBehaviour
 
 	private void OnGameUnPause()
 	{
-		IsActive = true;
+		IsActive = IsActiveBeforePause;
 	}
 
 	private void OnGamePause()
 	{
+		IsActiveBeforePause = IsActive;
 		IsActive = false;
 	}
 
@@ -329,6 +332,7 @@ public class Fish1 : MonoBehaviour
 		rid2d.velocity = Vector3.zero;
 		rid2d.angularVelocity = 0f;
 		rid2d.gravityScale = 0f;
+		base.transform.rotation = Quaternion.identity;
 		collider2D.enabled = true;
 		pool._OnDisable();
 	}

@@ -154,8 +154,8 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
     }
 
     /// <summary>
-    /// Sums levels 1..current level for every world up to the current one. World 2, level 3 reads 6
-    /// entries. LeaderBoards[1] is the star board.
+    /// Sums all 7 levels of each earlier world and levels 1..current of the current one. World 2,
+    /// level 3 reads 10 entries. LeaderBoards[1] is the star board.
     /// </summary>
     public void PutTotalStar()
     {
@@ -165,7 +165,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
         for (int i = 1; i <= world; i++)
         {
-            for (int j = 1; j <= lv; j++)
+            for (int j = 1; j <= (i < world ? 7 : lv); j++)
             {
                 totalStar += GameData.GetStarLevel(i, j);
             }

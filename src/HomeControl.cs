@@ -169,8 +169,8 @@ public class HomeControl : MonoBehaviour
         // calling here.
         SoundManager.instance.PlaySoundButtonClick(transform.position);
         GameData.TurnOnMusic();
-        // This starts PlayMusicBG, not the PlayMusicBGHome track that LoadSoundState starts.
-        SoundManager.instance.PlayMusicBG();
+        // The home track, as LoadSoundState starts it.
+        SoundManager.instance.PlayMusicBGHome();
         MusicImage.sprite = MusicState[0];
 
     }

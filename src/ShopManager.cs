@@ -51,6 +51,7 @@ public class ShopManager : MonoBehaviour
     void Awake()
     {
         GameData.Init();
+        Coin = GameData.GetCoin();
     }
 
     void Start()

@@ -34,7 +34,7 @@ public class UICrossAdsManager : MonoBehaviour {
 
         yield return www;
 
-        if (www.text != null)
+        if (!string.IsNullOrEmpty(www.text))
         {
             ListUIAdsItem List = JsonReader.Deserialize<ListUIAdsItem>(www.text);
             LogCustom.Info("data " + List.adsList.Count);
@@ -63,7 +63,7 @@ public class UICrossAdsManager : MonoBehaviour {
 
         yield return www;
 
-        if (www.texture != null)
+        if (string.IsNullOrEmpty(www.error) && www.texture != null)
         {
             Texture2D tex = www.texture;
 

@@ -24,12 +24,12 @@ namespace Rooster
         }
 
         /// <summary>
-        /// Pairs are joined as-is, for example {a:1,b:2} gives "?a=1&amp;b=2". An empty dictionary
-        /// gives "?".
+        /// Keys and values are URL-escaped and joined, for example {a:1,b:"x&amp;y"} gives
+        /// "?a=1&amp;b=x%26y". An empty dictionary gives "?".
         /// </summary>
         public static string GenerateURL(Dictionary<string,string> data)
         {
-            string url = "?" + string.Join("&", data.Select(x=> x.Key + "=" + x.Value).ToArray());
+            string url = "?" + string.Join("&", data.Select(x=> System.Uri.EscapeDataString(x.Key) + "=" + System.Uri.EscapeDataString(x.Value)).ToArray());
             return url;
         }
     }

@@ -113,11 +113,10 @@ namespace MoreMountains.CorgiEngine
 
 			foreach (RaycastHit2D hit in hits)
 			{
-				// Returning, rather than skipping, stops the whole scan at the first hit above the
-				// character, so later hits in the array are ignored.
+				// Hits above the character are skipped.
 				if(transform.position.y < hit.transform.position.y)
 				{
-					return;				
+					continue;				
 				}
 
 				CanTakeDamage target= hit.collider.gameObject.GetComponent (typeof(CanTakeDamage)) as CanTakeDamage;
@@ -221,13 +220,6 @@ namespace MoreMountains.CorgiEngine
 
 		IEnumerator CheckTargetCo(bool isEnableAttackBoss,int damage,Vector2 force)
 		{
-			// With false, as Attack3 passes, the coroutine exits before any raycast or damage.
-			if(!isEnableAttackBoss)
-			{
-				yield break;
-
-			}
-
 				///Raycast
 				Vector2 raycastOrigin = new Vector2(this.transform.position.x,this.transform.position.y);
 			
@@ -241,8 +233,8 @@ namespace MoreMountains.CorgiEngine
 					foreach (RaycastHit2D hit in hits)
 					{
 						CanTakeDamage target= hit.collider.gameObject.GetComponent (typeof(CanTakeDamage)) as CanTakeDamage;
-											     
-						if (target != null) 
+						// With false, as Attack3 passes, a target tagged Boss takes no damage.
+						if (target != null && (isEnableAttackBoss || !hit.collider.gameObject.tag.Equals(Tags.Boss))) 
 						{
 							target.TakeDamage (damage,force,this.gameObject);
 							

@@ -90,11 +90,12 @@ namespace MoreMountains.CorgiEngine
 			_MainCharacter.BehaviorState.Firing = true;			
 			
 			// Called every frame while held, this accumulates frame time and fires once the total
-			// exceeds FireRate, then restarts from zero.
+			// exceeds FireRate and a bullet is left, then restarts from zero.
 			_fireTimer=_fireTimer+Time.deltaTime;
 			
-			if (_fireTimer > _weapon.FireRate)
+			if (_fireTimer > _weapon.FireRate && _MainCharacter.BulletNumber>0)
 			{
+				_MainCharacter.AddBullet(-1);
 				_MainCharacter.Shoot();
 				StartCoroutine (FireProjectile (DelayShoot));
 				_fireTimer=0;

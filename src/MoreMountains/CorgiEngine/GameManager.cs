@@ -51,6 +51,8 @@ namespace MoreMountains.CorgiEngine
 		public GameState state;
 		[HideInInspector]
 		public List<StarKey> listStar;
+		// Kept so OnDestroy removes the same listeners Start registered.
+		System.Action<Component, object> onLevelWin, onLevelLose, onPlayerSeeBoss;
 
 		void Awake()
 		{
@@ -78,13 +80,13 @@ namespace MoreMountains.CorgiEngine
 			Init();
 			// Each event starts a coroutine so that the win, lose and boss sequences can wait
 			// across frames.
-			this.RegisterListener(EventID.OnLevelWin, (sender, param) => {
+			this.RegisterListener(EventID.OnLevelWin, onLevelWin = (sender, param) => {
 				StartCoroutine(OnLevelWin());
 			});
-			this.RegisterListener(EventID.OnLevelLose, (sender, param) => {
+			this.RegisterListener(EventID.OnLevelLose, onLevelLose = (sender, param) => {
 				StartCoroutine(OnLevelLose());
 			});
-			this.RegisterListener(EventID.OnPlayerSeeBoss, (sender, param) => {
+			this.RegisterListener(EventID.OnPlayerSeeBoss, onPlayerSeeBoss = (sender, param) => {
 				StartCoroutine(OnPlayerSeeBoss());	
 			});		
 		}
@@ -414,12 +416,9 @@ namespace MoreMountains.CorgiEngine
 
 		void OnDestroy()
 		{
-			this.RemoveListener(EventID.OnLevelWin, (sender, param) => {
-				OnLevelWin();
-			});
-			this.RemoveListener(EventID.OnLevelLose, (sender, param) => {
-				OnLevelLose();
-			});
+			this.RemoveListener(EventID.OnLevelWin, onLevelWin);
+			this.RemoveListener(EventID.OnLevelLose, onLevelLose);
+			this.RemoveListener(EventID.OnPlayerSeeBoss, onPlayerSeeBoss);
 		}		
 
 		public virtual void Reset()

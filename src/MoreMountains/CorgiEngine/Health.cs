@@ -65,7 +65,7 @@ namespace MoreMountains.CorgiEngine
 
         protected void Update()
         {
-            _velocity = (_lastPosition - (Vector2)transform.position) / Time.deltaTime;
+            _velocity = ((Vector2)transform.position - _lastPosition) / Time.deltaTime;
             _lastPosition = transform.position;
 
             _Animator.SetInteger("HP", CurrentHealth);

@@ -334,12 +334,16 @@ namespace MoreMountains.CorgiEngine
                         if(_player.transform.position.x + 20 > listdata[0].transform.position.x)
                         {
                             // Only entries still ahead of the player are shown. An entry already
-                            // passed stays at the head of the list and blocks every later one,
-                            // because only index 0 is ever checked.
+                            // passed is dropped, as at the first check, so it cannot block the rest.
                             if(_player.transform.position.x<listdata[0].transform.position.x)
                             {
                                 listdata[0].SetActive(true);
                                 listshow.Add(listdata[0].gameObject);
+                                listdata.RemoveAt(0);
+                            }
+                            else
+                            {
+                                listdata[0].GetComponent<PoolObject>()._OnDisable();
                                 listdata.RemoveAt(0);
                             }
                         }

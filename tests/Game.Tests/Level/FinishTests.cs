@@ -33,6 +33,23 @@ public class FinishTests : EngineTest
     }
 
     [Fact]
+    public void DestroyedGameManagerNoLongerAnswersFinishEvents()
+    {
+        Play.Build();
+        EngineHost.Frame();
+        UnityEngine.Object.Destroy(Play.Game);
+        EngineHost.Frame();
+        int errors = 0;
+        Application.LogCallback seen = (c, s, t) => errors += t == LogType.Error ? 1 : 0;
+        Application.logMessageReceived += seen;
+        EventDispatcher.Instance.PostEvent(EventID.OnLevelWin, null, null);
+        EventDispatcher.Instance.PostEvent(EventID.OnLevelLose, null, null);
+        Application.logMessageReceived -= seen;
+        Assert.Equal(0, errors);
+        NoErrors();
+    }
+
+    [Fact]
     public void WinningUnlocksPaysBonusKeepsStarsShowsPanelAndPostsScores()
     {
         PlayGamesPlatform.Instance.localUser.Authenticate(null);

@@ -40,15 +40,18 @@ public class LevelStartTests : EngineTest
     [Fact]
     public void RevealDistancesAre20AheadAnd15AboveForPortrait()
     {
-        LevelScene.Build();
+        LevelScene.Build(enemies: LevelScene.Enemies.Replace("}]", "},{'name':'Enemy','type':1,'pos_x':45,'pos_y':0,'isKey':false},{'name':'Enemy','type':1,'pos_x':50,'pos_y':0,'isKey':false}]"));
         EngineHost.Run(0.1f);
-        GameObject far = LevelScene.Level.listdata[0];
+        GameObject far = LevelScene.Level.listdata[0], last = LevelScene.Level.listdata[2];
         Play.Hero.transform.position = new Vector3(9.9f, 2, 0);
         EngineHost.Frames(2);
         Assert.False(far.activeSelf);
         Play.Hero.transform.position = new Vector3(10.1f, 2, 0);
         EngineHost.Frame();
         Assert.True(far.activeSelf);
+        Play.Hero.transform.position = new Vector3(46, 2, 0);
+        EngineHost.Frames(2);
+        Assert.True(last.activeSelf);
 
         EngineHost.Reset();
         string items = "[{'name':'CoinPool','pos_x':3,'pos_y':16},{'name':'CoinPool','pos_x':0,'pos_y':18}]";

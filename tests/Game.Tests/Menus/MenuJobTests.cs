@@ -191,6 +191,9 @@ public class MenuJobTests : EngineTest
         GameObject host = Scene.Obj("Shop", null, null, false);
         ShopManager shop = MenuScene.Shop(host, home: true);
         host.SetActive(true);
+        host.SetActive(false);
+        Assert.Equal(500, PlayerPrefs.GetInt("coin_data"));
+        host.SetActive(true);
         Scene.Make<AdmobManager>("AdmobManager", a => a.admobConfig.showType = 1);
         EngineHost.Frame();
         shop.GetFreeCoin();

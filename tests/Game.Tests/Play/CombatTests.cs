@@ -53,6 +53,23 @@ public class CombatTests : EngineTest
     }
 
     [Fact]
+    public void OtherHeroesJumpKickHitsAheadOnLanding()
+    {
+        Play.Build(true, 1);
+        EngineHost.Frame();
+        Health foe = Kit.Enemy(1);
+        EngineHost.Frame();
+        CorgiController ctrl = Play.Hero.GetComponent<CorgiController>();
+        ctrl.State.IsGrounded = false;
+        Play.Hero.GetComponent<CharacterMelee>().Melee();
+        Assert.True(Play.Hero.BehaviorState.IsJumpKick);
+        ctrl.State.IsGrounded = true;
+        EngineHost.Frame();
+        Assert.Equal(2, foe.CurrentHealth);
+        NoErrors();
+    }
+
+    [Fact]
     public void ShotBulletFromItemPoolDamagesTarget()
     {
         MainCharacter hero = Kit.Start();
@@ -87,6 +104,11 @@ public class CombatTests : EngineTest
         Assert.Empty(Object.FindObjectsOfType<Projectile>());
         hero.AddBullet(-100);
         gun.ShootOnce();
+        for (int i = 0; i < 30; i++)
+        {
+            gun.ShootStart();
+            EngineHost.Frame();
+        }
         EngineHost.Run(0.1f);
         Assert.Empty(Object.FindObjectsOfType<Projectile>());
         NoErrors();

@@ -72,12 +72,18 @@ public class EnemyTests : EngineTest
         EngineHost.Run(1.1f);
         Assert.Equal(92, hero.Health);
         Collider2D shot = Scene.Body("Shot", "BulletPlayer", Vector3.zero);
+        Ballloon armed = Kit.Reveal<Ballloon>(b => b.Init(new Vector3(2, 0, 0)), Parts);
+        EngineHost.Run(0.5f);
+        Scene.Enter(armed, shot);
+        EngineHost.Run(2f);
+        Assert.Equal(92, hero.Health);
         Scene.Enter(bird, shot);
         Ballloon popped = Kit.Reveal<Ballloon>(b => b.Init(new Vector3(30, 0, 0)), Parts);
         Scene.Enter(popped, shot);
         EngineHost.Run(4.1f);
         Assert.True(popped == null);
         Assert.False(bird.gameObject.activeSelf);
+        Assert.True(bird.GetComponent<Collider2D>().enabled);
         NoErrors();
     }
 

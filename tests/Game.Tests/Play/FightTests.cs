@@ -116,4 +116,28 @@ public class FightTests : EngineTest
         Assert.True(go.activeSelf);
         NoErrors();
     }
+
+    // A wave larger than the configs left, than the two slots, or than the shooter cap of one
+    // spawns what it can; each kill brings one more until the fight is over.
+    [Theory]
+    [InlineData(new[] { 1 }, 2, 1)]
+    [InlineData(new[] { 1, 1, 1 }, 3, 2)]
+    [InlineData(new[] { 5, 5, 5 }, 2, 1)]
+    public void WaveStopsAtConfigsSlotsAndShooterCapAndKillsBringTheRest(int[] types, int wave, int shown)
+    {
+        Arena(types);
+        fight.MinEnemyShow = wave;
+        fight.MaxEnemyShow = wave + 2;
+        Play.Hero.transform.position = new Vector3(10, 0, 0);
+        EngineHost.Run(4f);
+        Assert.Equal(shown, Foes().Length);
+        foreach (int _ in types)
+        {
+            Kit.Kill(Foes()[0]);
+            EngineHost.Run(1.3f);
+        }
+        Assert.Empty(Foes());
+        Assert.True(go.activeSelf);
+        NoErrors();
+    }
 }

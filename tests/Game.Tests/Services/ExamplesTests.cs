@@ -34,10 +34,9 @@ namespace Game.Tests.Services
             blits.Clear();
             CustomImageEffect fx = Scene.Make<CustomImageEffect>("Fx");
             Render(fx, src, dst);
-            Assert.Empty(blits);
             fx.EffectMaterial = blur;
             Render(fx, src, dst);
-            Assert.Equal((src, dst, blur), (blits[0].src, blits[0].dst, blits[0].mat));
+            Assert.Equal((src, dst, null, blur), (blits[0].src, blits[0].dst, blits[0].mat, blits[1].mat));
         }
 
         [Fact]

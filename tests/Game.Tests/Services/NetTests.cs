@@ -131,9 +131,18 @@ namespace Game.Tests.Services
             http.GETFullUrl(host.Url + "/missing", r => json = r.json);
             Until(() => json != null);
             Assert.Equal("", json);
+            bool failed = false;
+            Application.LogCallback seen = (c, s, t) => failed |= c == "LoadData Failed";
+            Application.logMessageReceived += seen;
+            EngineHost.HttpProxy = host.Url;
+            Scene.Make<UICrossAdsManager>("CrossAds", m => m.IconShow = Scene.Ui<Image>("Icon"));
+            Until(() => failed);
+            Application.logMessageReceived -= seen;
             Assert.Empty(HTTPData.CreateData(new[] { "a", "b" }, new[] { "1" }));
             Assert.Equal("?", HTTPData.GenerateURL(new Dictionary<string, string>()));
+            Assert.Equal("?a=1%26b%3D2&c%20d=%23", HTTPData.GenerateURL(HTTPData.CreateData(new[] { "a", "c d" }, new[] { "1&b=2", "#" })));
             Assert.Throws<ArgumentException>(() => HTTPData.CreateData(new[] { "a", "a" }, new[] { "1", "2" }));
+            NoErrors();
         }
     }
 }

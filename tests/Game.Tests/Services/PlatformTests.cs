@@ -168,7 +168,7 @@ namespace Game.Tests.Services
             gps.PutTotalCoin();
             gps.UnLockAchievement("first", null);
             Assert.Equal(10, p.Scores["level"]);
-            Assert.Equal(5, p.Scores["star"]);
+            Assert.Equal(8, p.Scores["star"]);
             Assert.Equal(750, p.Scores["coin"]);
             Assert.Equal(100.0, p.Progress["first"]);
             NoErrors();
