@@ -55,14 +55,13 @@ public class CombatTests : EngineTest
     [Fact]
     public void OtherHeroesJumpKickHitsAheadOnLanding()
     {
-        Play.Build(true, 1);
-        EngineHost.Frame();
+        MainCharacter hero = Kit.Start(1);
         Health foe = Kit.Enemy(1);
         EngineHost.Frame();
-        CorgiController ctrl = Play.Hero.GetComponent<CorgiController>();
+        CorgiController ctrl = hero.GetComponent<CorgiController>();
         ctrl.State.IsGrounded = false;
-        Play.Hero.GetComponent<CharacterMelee>().Melee();
-        Assert.True(Play.Hero.BehaviorState.IsJumpKick);
+        hero.GetComponent<CharacterMelee>().Melee();
+        Assert.True(hero.BehaviorState.IsJumpKick);
         ctrl.State.IsGrounded = true;
         EngineHost.Frame();
         Assert.Equal(2, foe.CurrentHealth);

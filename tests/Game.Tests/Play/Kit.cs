@@ -12,9 +12,9 @@ namespace PlayTests;
 /// </summary>
 static class Kit
 {
-    public static MainCharacter Start()
+    public static MainCharacter Start(int heroIndex = 0)
     {
-        Play.Build();
+        Play.Build(true, heroIndex);
         EngineHost.Frame();
         return Play.Hero;
     }
