@@ -14,7 +14,7 @@ namespace Game.Tests.Services
         [Fact]
         public void CsvGridQuotedFieldsAndDebugOutput()
         {
-            string[,] g = CVSReader.SplitCsvGrid("a,b,c\n1,\"x, y\",\"say \"\"hi\"\"\"\n2");
+            string[,] g = CSVReader.SplitCsvGrid("a,b,c\n1,\"x, y\",\"say \"\"hi\"\"\"\n2");
             Assert.Equal((4, 4), (g.GetLength(0), g.GetLength(1)));
             Assert.Equal(new[] { "a", "1", "2" }, new[] { g[0, 0], g[0, 1], g[0, 2] });
             Assert.Equal("x, y", g[1, 1]);
@@ -24,7 +24,7 @@ namespace Game.Tests.Services
             List<string> logs = new List<string>();
             Application.LogCallback log = (m, s, t) => logs.Add(m);
             Application.logMessageReceived += log;
-            CVSReader.DebugOutputGrid(g);
+            CSVReader.DebugOutputGrid(g);
             Application.logMessageReceived -= log;
             Assert.Equal("a|b|c|\n1|x, y|say \"hi\"|\n2|||\n", logs.Single());
         }

@@ -7,7 +7,7 @@ namespace Rooster
     /// <summary>
     /// Splits CSV text into a grid indexed [column, row].
     /// </summary>
-    public class CVSReader
+    public class CSVReader
     {
        
         /// <summary>
