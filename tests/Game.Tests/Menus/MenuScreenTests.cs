@@ -6,10 +6,10 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-public class MenuJobTests : EngineTest
+public class MenuScreenTests : EngineTest
 {
     [Fact]
-    public void Job01_IntroLoadsHomeAfterTwoSeconds()
+    public void IntroLoadsHomeAfterTwoSeconds()
     {
         Scene.Make<Intro>("Intro");
         EngineHost.Run(1.9f);
@@ -20,7 +20,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job02_LoadingShowsItsMessageWhileMainLoads()
+    public void LoadingShowsItsMessageWhileMainLoads()
     {
         Text text = Scene.Ui<Text>("Process");
         Scene.Make<Loading>("Loading", l => l.txtprocess = text);
@@ -32,7 +32,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job03_SetCharLoadingShowsTheSavedCharacter()
+    public void SetCharLoadingShowsTheSavedCharacter()
     {
         PlayerPrefs.SetInt("IndexCharacterCurrent", 2);
         GameObject[] avatars = { Scene.Obj("A0"), Scene.Obj("A1"), Scene.Obj("A2") };
@@ -43,7 +43,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job04_HomeStartsTheProgressStore()
+    public void HomeStartsTheProgressStore()
     {
         MenuScene.Home();
         EngineHost.Frame();
@@ -55,7 +55,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job05_HomeTogglesMusicAndPlays()
+    public void HomeTogglesMusicAndPlays()
     {
         HomeControl home = MenuScene.Home();
         EngineHost.Frame();
@@ -75,7 +75,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job06_WorldMapSwipesAndEscapesHome()
+    public void WorldMapSwipesAndEscapesHome()
     {
         MapControl map = MenuScene.Map();
         EngineHost.Frame();
@@ -94,7 +94,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job07_LevelButtonShowsStarsAndStartsTheLevelFresh()
+    public void LevelButtonShowsStarsAndStartsTheLevelFresh()
     {
         PlayerPrefs.SetInt("StarLevel1_1", 2);
         PlayerPrefs.SetInt("DieNumber1", 2);
@@ -115,7 +115,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job08_TotalStarInMapShowsTheMapsStars()
+    public void TotalStarInMapShowsTheMapsStars()
     {
         PlayerPrefs.SetInt("StarLevel2_1", 3);
         PlayerPrefs.SetInt("StarLevel2_2", 3);
@@ -132,7 +132,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job09_CharacterUnlockedWithCoinsIsSelectedToPlay()
+    public void CharacterUnlockedWithCoinsIsSelectedToPlay()
     {
         PlayerPrefs.SetInt("StarLevel1_1", 3);
         GameData.Init();
@@ -163,7 +163,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job10_InLevelShopSellsBulletsAndShield()
+    public void InLevelShopSellsBulletsAndShield()
     {
         ShopManager shop = MenuScene.LevelShop();
         shop.OnBtBuyItem1ClickEvent();
@@ -181,7 +181,7 @@ public class MenuJobTests : EngineTest
     }
 
     [Fact]
-    public void Job10_HomeShopSavesVideoAndInappCoins()
+    public void HomeShopSavesVideoAndInappCoins()
     {
         SceneManager.sceneLoaded += (scene, mode) => { if (scene.name == "Home") MenuScene.Home(); };
         Scene.Make<Intro>("Intro");
