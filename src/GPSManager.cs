@@ -46,7 +46,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
     public void AuthenticateAndShowLeaderBoard()
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             Authenticate(ShowAllLeaderBoard);
         }
@@ -72,7 +72,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
     /// </summary>
     public void UnLockAchievement(string achievement, System.Action callBackSuccess)
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             return;
         }
@@ -89,7 +89,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
     public void ShowAchievementUI()
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             Authenticate(Social.ShowAchievementsUI);
         }
@@ -104,7 +104,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
     /// </summary>
     public void PutLevel(int lv, string leaderBoard)
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             return;
         }
@@ -116,7 +116,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
     public void PutCoin(long coin, string leaderBoard)
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             return;
         }
@@ -129,7 +129,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
     public void PutStar(int star, string leaderBoard)
     {
-        if (!(PlayGamesPlatform.Instance.IsAuthenticated()))
+        if (!PlayGamesPlatform.Instance.IsAuthenticated())
         {
             return;
         }
@@ -149,7 +149,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
         int world = GameData.GetMapCurrent();
         int lv = GameData.GetLevelCurrent();
 
-        int level = 7 * (world - 1) + lv;
+        int level = GameData.MaxLevelInOneWorld * (world - 1) + lv;
         PutLevel(level, LeaderBoards[0]);
     }
 
@@ -165,7 +165,7 @@ public class GPSManager : Rooster.SingletonGame<GPSManager>
 
         for (int i = 1; i <= world; i++)
         {
-            for (int j = 1; j <= (i < world ? 7 : lv); j++)
+            for (int j = 1; j <= (i < world ? GameData.MaxLevelInOneWorld : lv); j++)
             {
                 totalStar += GameData.GetStarLevel(i, j);
             }
