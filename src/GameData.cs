@@ -96,32 +96,32 @@ public static class GameData
 		JsonData jsonData = JsonMapper.ToObject(textAsset.text);
 		NV0UpgradeValue = new int[jsonData.Count, 5];
 		NV0UpgradePrice = new int[jsonData.Count, 5];
-		for (int i = 0; i < jsonData.Count; i++)
+		for (int row = 0; row < jsonData.Count; row++)
 		{
-			for (int j = 1; j <= 5; j++)
+			for (int valueIndex = 1; valueIndex <= 5; valueIndex++)
 			{
-				NV0UpgradeValue[i, j - 1] = int.Parse(jsonData[i]["UpgradeValue" + j].ToString());
+				NV0UpgradeValue[row, valueIndex - 1] = int.Parse(jsonData[row]["UpgradeValue" + valueIndex].ToString());
 			}
-			for (int k = 1; k <= 5; k++)
+			for (int priceIndex = 1; priceIndex <= 5; priceIndex++)
 			{
-				NV0UpgradePrice[i, k - 1] = int.Parse(jsonData[i]["UpgradePrice" + k].ToString());
+				NV0UpgradePrice[row, priceIndex - 1] = int.Parse(jsonData[row]["UpgradePrice" + priceIndex].ToString());
 			}
-			NVBaseValue[0, i] = int.Parse(jsonData[i]["BaseValue"].ToString());
+			NVBaseValue[0, row] = int.Parse(jsonData[row]["BaseValue"].ToString());
 		}
 		TextAsset textAsset2 = Resources.Load("ShopConfig/NV2") as TextAsset;
 		JsonData jsonData2 = JsonMapper.ToObject(textAsset2.text);
 		NV1UpgradeValue = new int[jsonData2.Count, 5];
 		NV1UpgradePrice = new int[jsonData2.Count, 5];
-		for (int l = 0; l < jsonData2.Count; l++)
+		for (int row = 0; row < jsonData2.Count; row++)
 		{
-			NVBaseValue[1, l] = int.Parse(jsonData2[l]["BaseValue"].ToString());
-			for (int m = 1; m <= 5; m++)
+			NVBaseValue[1, row] = int.Parse(jsonData2[row]["BaseValue"].ToString());
+			for (int valueIndex = 1; valueIndex <= 5; valueIndex++)
 			{
-				NV1UpgradeValue[l, m - 1] = int.Parse(jsonData2[l]["UpgradeValue" + m].ToString());
+				NV1UpgradeValue[row, valueIndex - 1] = int.Parse(jsonData2[row]["UpgradeValue" + valueIndex].ToString());
 			}
-			for (int n = 1; n <= 5; n++)
+			for (int priceIndex = 1; priceIndex <= 5; priceIndex++)
 			{
-				NV1UpgradePrice[l, n - 1] = int.Parse(jsonData2[l]["UpgradePrice" + n].ToString());
+				NV1UpgradePrice[row, priceIndex - 1] = int.Parse(jsonData2[row]["UpgradePrice" + priceIndex].ToString());
 			}
 		}
 		TextAsset textAsset3 = Resources.Load("ShopConfig/NV3") as TextAsset;
@@ -381,7 +381,7 @@ public static class GameData
 	public static int GetTotalStar(int MapIndex)
 	{
 		int total = 0;
-		for (int i = 1; i <= 7; i++)
+		for (int i = 1; i <= MaxLevelInOneWorld; i++)
 		{
 			total += PlayerPrefs.GetInt("StarLevel" + MapIndex + "_" + i);
 		}
@@ -394,9 +394,9 @@ public static class GameData
 	public static int GetTotalStar()
 	{
 		int total = 0;
-		for (int i = 1; i <= 4; i++)
+		for (int i = 1; i <= MaxWorld; i++)
 		{
-			for (int j = 1; j <= 7; j++)
+			for (int j = 1; j <= MaxLevelInOneWorld; j++)
 			{
 				total += PlayerPrefs.GetInt("StarLevel" + i + "_" + j);
 			}
@@ -409,9 +409,9 @@ public static class GameData
 	/// </summary>
 	public static void UnlockAll()
 	{
-		for (int i = 1; i <= 4; i++)
+		for (int i = 1; i <= MaxWorld; i++)
 		{
-			for (int j = 1; j <= 7; j++)
+			for (int j = 1; j <= MaxLevelInOneWorld; j++)
 			{
 				PlayerPrefs.SetInt("Level" + i + "_" + j, 1);
 				PlayerPrefs.SetInt("StarLevel" + i + "_" + j, 3);
