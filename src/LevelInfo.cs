@@ -16,13 +16,13 @@ public class LevelInfo : MonoBehaviour
     public GameObject[] ShadowStarImg;
     public GameObject[] StarImg;
     public GameObject BossImage;
-    private Animator anibt;
+    private Animator highlightAnimator;
     private bool IsUnLock = false;
 
     // Use this for initialization
     void Start ()
     {
-        anibt = GetComponent<Animator>();
+        highlightAnimator = GetComponent<Animator>();
         
         if (_IsStarCondition)
         {
@@ -59,16 +59,16 @@ public class LevelInfo : MonoBehaviour
             {
                 if (!GameData.IsUnlockLevel(MapIndex, Level + 1))
                 {
-                    anibt.enabled = true;
+                    highlightAnimator.enabled = true;
                 }
             }
             else
             {
-                if (Level == 7 && MapIndex + 1 <= 4 )
+                if (Level == GameData.MaxLevelInOneWorld && MapIndex + 1 <= GameData.MaxWorld )
                 {
                     if (!GameData.IsUnlockLevel(MapIndex + 1, 1))
                     {
-                        anibt.enabled = true;
+                        highlightAnimator.enabled = true;
                     }
                 }
             }

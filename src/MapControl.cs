@@ -50,9 +50,9 @@ public class MapControl : MonoBehaviour
         MapCurrentIndex = GameData.GetMapCurrent();
 
         // The index is clamped to at most 4, the highest map the start position is computed for.
-        if (MapCurrentIndex >= 4)
+        if (MapCurrentIndex >= GameData.MaxWorld)
         {
-            MapCurrentIndex = 4;
+            MapCurrentIndex = GameData.MaxWorld;
         }
 
         // Each map page is 1400 units wide and map 1 sits at x 0. For example, map 3 gives
@@ -160,7 +160,7 @@ public class MapControl : MonoBehaviour
        NameCurrentMap = _NameCurrentMap;
         // This flattens the level into a global index across maps of 7 levels each. For example,
         // map 2 level 3 gives 3 + 7 = 10, which keys the PlayerPrefs entries.
-        IndexLevel = Level + (MapIndex - 1 )*7;
+        IndexLevel = Level + (MapIndex - 1 )*GameData.MaxLevelInOneWorld;
         int PlayerCurrentCheckpoint = PlayerPrefs.GetInt("IndexCheckPoint" + IndexLevel);
         int DieNumber = PlayerPrefs.GetInt("DieNumber" + IndexLevel);
         int IsCheckPointInSubLevel = PlayerPrefs.GetInt("IsCheckPointInSubLevel" + IndexLevel);
