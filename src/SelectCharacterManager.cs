@@ -42,10 +42,10 @@ public class SelectCharacterManager : MonoBehaviour {
 		/// </summary>
 		public void ViewChar (int _index)
 		{
-				bool pw1 = _CharacterElements [_index].IsPassCondition1 ();
-				bool pw2 = _CharacterElements [_index].IsPassCondition2 ();
+				bool hasEnoughStars = _CharacterElements [_index].IsPassCondition1 ();
+				bool isBought = _CharacterElements [_index].IsPassCondition2 ();
 
-				if (pw2) {
+				if (isBought) {
 						foreach (CharacterElement charElement in _CharacterElements) {								
 								charElement.CloseProperties ();
 						}
@@ -54,9 +54,9 @@ public class SelectCharacterManager : MonoBehaviour {
 
 						// Only held in memory; SelectCharToPlay is what saves it to PlayerPrefs.
 						_IndexCharacterCurrent = _index;
-				} else if (pw1 && !pw2) {
+				} else if (hasEnoughStars && !isBought) {
 						_CharacterElements [_index].ShowPopup (1);
-				} else if (!pw1) {
+				} else if (!hasEnoughStars) {
 						_CharacterElements [_index].ShowPopup (0);
 				}
 		}
