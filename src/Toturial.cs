@@ -33,23 +33,23 @@ public class Toturial : MonoBehaviour
     {
         // The saved checkpoint index means the player has already passed this tutorial in an
         // earlier run.
-        int index = PlayerPrefs.GetInt("IndexCheckPoint1");
+        int checkpointIndex = PlayerPrefs.GetInt("IndexCheckPoint1");
 
         // Returning players skip the tutorial; the three practice spots get a random pooled enemy
         // each and this object is removed.
-        if (GameData.IsUnlockLevel(1, 2) || index >= 1)
+        if (GameData.IsUnlockLevel(1, 2) || checkpointIndex >= 1)
         {
-            string[] NameListBoss = { "MO1Enemy", "MO2Enemy", "MO3Enemy", "MO4Enemy" };
+            string[] enemyNames = { "MO1Enemy", "MO2Enemy", "MO3Enemy", "MO4Enemy" };
 
-            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(NameListBoss[Random.Range(0, NameListBoss.Length)], EnemyToturial1.transform.position, Quaternion.identity);
-            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(NameListBoss[Random.Range(0, NameListBoss.Length)], EnemyToturial2.transform.position, Quaternion.identity);
-            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(NameListBoss[Random.Range(0, NameListBoss.Length)], EnemyToturial3.transform.position, Quaternion.identity);
+            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(enemyNames[Random.Range(0, enemyNames.Length)], EnemyToturial1.transform.position, Quaternion.identity);
+            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(enemyNames[Random.Range(0, enemyNames.Length)], EnemyToturial2.transform.position, Quaternion.identity);
+            PathologicalGames.PoolManager.Pools["Enemy"].Spawn(enemyNames[Random.Range(0, enemyNames.Length)], EnemyToturial3.transform.position, Quaternion.identity);
 
             // Keeps Update from touching the tutorial references during the frame before Destroy
             // takes effect.
             IsEnableUpdate = false;
 
-            UnityEngine.Object.Destroy(this.gameObject);
+            Destroy(gameObject);
         }
         else
         {
