@@ -26,8 +26,8 @@ public class Gift : MonoBehaviour {
 		// Five drops, each half coin and half mushroom; mushroom odds are 80/5/10/5 percent for
 		// types 1 to 4.
 		for (int i = 0; i < 5; i++) {
-			int num = Random.Range (0, 10);
-			if (num < 5) {
+			int dropRoll = Random.Range (0, 10);
+			if (dropRoll < 5) {
 				Transform coin = PoolManager.Pools ["Item"].Spawn ("CoinPool", this.transform.position,Quaternion.identity);
 				coin.gameObject.SetActive (true);
 				coin.GetComponent<Rigidbody2D> ().AddForce (new Vector2 (Random.Range (-100, 100), Random.Range (100, 300)));

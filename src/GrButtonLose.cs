@@ -78,10 +78,10 @@ public class GrButtonLose : MonoBehaviour {
 	public void RelifeGold(){
 		int coin = GameData.GetCoin();
 		int DieNumber = PlayerPrefs.GetInt ("DieNumber"+GameManager.Instance.IndexLevel);
-		int Value = DieNumber * 100;
+		int price = DieNumber * 100;
 		// Charges only when the full price is on hand; else a not-enough-coins notice.
-		if (coin >= Value) {
-			GameManager.Instance.OnUpdateCoin (coin - Value);
+		if (coin >= price) {
+			GameManager.Instance.OnUpdateCoin (coin - price);
 			GameManager.Instance.Relife ();
 		} else {
 			this.PopupNotification.SetActive (true);

@@ -7,7 +7,7 @@ public class SmokeBullet3 : MonoBehaviour
     {
         // The smoke must belong to the "Boss3Bullet" pool. It is parented back under that pool's
         // transform when despawned.
-        string name = "Boss3Bullet";
-        PoolManager.Pools[name].Despawn(transform, PoolManager.Pools[name].transform);
+        string poolName = "Boss3Bullet";
+        PoolManager.Pools[poolName].Despawn(transform, PoolManager.Pools[poolName].transform);
     }
 }
