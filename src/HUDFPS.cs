@@ -21,8 +21,7 @@ public class HUDFPS : MonoBehaviour {
 		if(timeleft <= 0.0) {
 			// Averaged over the interval, e.g. 30 frames summing 1800 show 60.
 			float fps = accum / frames;
-			string disText= "FPS: " + fps;
-			txtFPS.text = disText;
+			txtFPS.text = "FPS: " + fps;
 			txtFPS.color = Color.red;
 			timeleft = updateInterval;
 			accum = 0.0f;

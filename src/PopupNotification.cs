@@ -25,6 +25,6 @@ public class PopupNotification : MonoBehaviour
 	/// </summary>
 	public void Close()
 	{
-		base.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 	}
 }
