@@ -16,7 +16,7 @@ public class HealthItem : MonoBehaviour {
 	/// </summary>
 	void OnTriggerEnter2D(Collider2D other)
 	{
-		if (other.tag.Equals("Player")) {
+		if (other.tag.Equals(Tags.Player)) {
 			PersistentSingleton<SoundManager2>.Instance.PlaySound(SoundBonusSfx,this.transform.position);
 			other.GetComponent<MainCharacter> ().AddHealth (Health);
 			pool._OnDisable ();

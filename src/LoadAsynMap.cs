@@ -17,7 +17,7 @@ public class LoadAsynMap : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D c){
-		if (c.gameObject.tag.Equals ("Player")) {
+		if (c.gameObject.tag.Equals (Tags.Player)) {
 			// Unparented first, so destroying _MapCurrent below cannot also destroy this object
 			// and stop its running coroutine.
 			this.transform.parent = null;
@@ -42,7 +42,7 @@ public class LoadAsynMap : MonoBehaviour {
 		Destroy (_MapCurrent.gameObject);
 		yield return new WaitForSeconds (0.5f);
 
-		GameObject g = Instantiate(LevelManager.Instance.SubLevelPrefab);
+		Instantiate(LevelManager.Instance.SubLevelPrefab);
 
 		while (c.a >=  0) {
 			c.a -= 0.02f;

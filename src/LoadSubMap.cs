@@ -30,7 +30,7 @@ public class LoadSubMap : MonoBehaviour {
 	}
 	
 	void OnTriggerEnter2D(Collider2D c){
-		if (c.gameObject.tag.Equals ("Player")) {
+		if (c.gameObject.tag.Equals (Tags.Player)) {
 			// Registers this submap with the LevelManager before the fade starts.
 			LevelManager.Instance.SetSubmap (this.GetComponent<LoadSubMap> ());
 			StartCoroutine (FadeScreen ());

@@ -19,7 +19,7 @@ public class ShieldItem : MonoBehaviour {
     }
     private void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.tag.Equals("Player"))
+        if (other.tag.Equals(Tags.Player))
         {
             PersistentSingleton<SoundManager2>.Instance.PlaySound(SoundBonusSfx, gameObject.transform.position);
             // Anything tagged Player must also have a MainCharacter component.

@@ -20,7 +20,7 @@ public class ShopIconInMap : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D other)
     {
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == Tags.Player)
         {
             // The flag is set by the trigger, so clicking the marker while the player is elsewhere
             // does nothing.
@@ -30,7 +30,7 @@ public class ShopIconInMap : MonoBehaviour {
 
     void OnTriggerExit2D(Collider2D other)
     {
-        if (other.gameObject.tag == "Player")
+        if (other.gameObject.tag == Tags.Player)
         {
             isPlayerOnShop = false;
         }

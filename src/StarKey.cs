@@ -9,7 +9,7 @@ public class StarKey : MonoBehaviour
     {
         // Only the Player tag collects the key. That object must carry MainCharacter, and the key
         // is destroyed so it can be collected only once.
-        if (other.tag.Equals("Player"))
+        if (other.tag.Equals(Tags.Player))
         {
             SoundManager2.Instance.PlaySound(SoundBonusSfx, transform.position);
             other.GetComponent<MainCharacter>().EatStarkey();
