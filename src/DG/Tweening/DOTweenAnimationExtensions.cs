@@ -6,8 +6,7 @@ namespace DG.Tweening
     {
         public static bool IsSameOrSubclassOf<T>(this Component t)
         {
-            bool b = t is T ;
-            return b;
+            return t is T;
         }
     }
 }
