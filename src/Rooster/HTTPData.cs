@@ -12,7 +12,7 @@ namespace Rooster
         /// </summary>
         public static Dictionary<string,string> CreateData(string[] keys, string[] values)
         {
-            if (keys.Length < values.Length || keys.Length > values.Length)
+            if (keys.Length != values.Length)
                 return new Dictionary<string, string>();
 
             Dictionary<string,string> dict = new Dictionary<string, string>();
@@ -29,8 +29,7 @@ namespace Rooster
         /// </summary>
         public static string GenerateURL(Dictionary<string,string> data)
         {
-            string url = "?" + string.Join("&", data.Select(x=> System.Uri.EscapeDataString(x.Key) + "=" + System.Uri.EscapeDataString(x.Value)).ToArray());
-            return url;
+            return "?" + string.Join("&", data.Select(x=> System.Uri.EscapeDataString(x.Key) + "=" + System.Uri.EscapeDataString(x.Value)).ToArray());
         }
     }
 }
