@@ -81,7 +81,7 @@ namespace Rooster
                     form.AddField(item.Key, item.Value);
                 }
             }
-            var download = new WWW((IsFullUrl ? urlPost : url + urlPost), form);
+            var download = new WWW(IsFullUrl ? urlPost : url + urlPost, form);
             yield return download;
             if (callback != null)
             {
@@ -97,7 +97,7 @@ namespace Rooster
 
         IEnumerator GetDataGet(string urlPost, Action<HTTPResponseCallback> callback, bool IsFullUrl)
         {
-            var download = new WWW((IsFullUrl ? urlPost : url + urlPost));
+            var download = new WWW(IsFullUrl ? urlPost : url + urlPost);
             yield return download;
             if (callback != null)
             {
@@ -120,7 +120,7 @@ namespace Rooster
         {
             urlPost += HTTPData.GenerateURL(data);
 
-            var download = new WWW((IsFullUrl ? urlPost : url + urlPost));
+            var download = new WWW(IsFullUrl ? urlPost : url + urlPost);
             yield return download;
 
             if (callback != null)
