@@ -27,7 +27,7 @@ namespace Rooster
 
         AdSize adSize;
         int numberView;
-        IEnumerator MyCallback;
+        IEnumerator rewardCallback;
        
         /// <summary>
         /// Keeps this object alive across scene loads so ad instances and their handlers are not
@@ -395,8 +395,8 @@ namespace Rooster
         /// </summary>
         void HandleVideoRewarded(object sender, GoogleMobileAds.Api.Reward e)
         {
-            StartCoroutine(MyCallback);
-            MyCallback = null;
+            StartCoroutine(rewardCallback);
+            rewardCallback = null;
            
             Rooster.LogCustom.Error("HandleVideoRewarded");
         }
@@ -407,7 +407,7 @@ namespace Rooster
         /// </summary>
         public void SetAction(IEnumerator callback)
         {
-            MyCallback = callback;
+            rewardCallback = callback;
         }
 
     }
