@@ -16,14 +16,13 @@ namespace Com.LuisPedroFonseca.ProCamera2D
         public CameraTarget AddCameraTarget(Transform targetTransform, float targetInfluenceH = 1f, float targetInfluenceV = 1f,
             float duration = 0f, Vector2 targetOffset = default(Vector2))
         {
-            CameraTarget t = new CameraTarget
+            return new CameraTarget
             {
                 TargetTransform = targetTransform,
                 TargetInfluenceH = targetInfluenceH,
                 TargetInfluenceV = targetInfluenceV,
                 TargetOffset = targetOffset
             };
-            return t;
         }
     }
 
