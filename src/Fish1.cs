@@ -141,9 +141,9 @@ public class Fish1 : MonoBehaviour
 	/// </summary>
 	public void Init(Vector3 posInit, float _TargetX, float _ScaleSize)
 	{
-		base.transform.position = posInit;
+		transform.position = posInit;
 		TargetX = _TargetX;
-		base.transform.localScale = new Vector3(_ScaleSize, _ScaleSize, 1f);
+		transform.localScale = new Vector3(_ScaleSize, _ScaleSize, 1f);
 		Type = Random.Range(1, 3);
 		IsActive = false;
 		if (mesh == null)
@@ -159,7 +159,7 @@ public class Fish1 : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		CurrentX = base.transform.position.x;
+		CurrentX = transform.position.x;
 		if (CurrentX < TargetX)
 		{
 			MinXMove = CurrentX;
@@ -207,18 +207,18 @@ public class Fish1 : MonoBehaviour
 	{
 		// The sign of the X scale is the facing. Positive swims left at 1 unit/s and negative
 		// swims right. A zero scale never moves.
-		if (base.transform.localScale.x > 0f)
+		if (transform.localScale.x > 0f)
 		{
-			base.transform.position += Vector3.left * Time.deltaTime;
-			if (base.transform.position.x <= MinXMove)
+			transform.position += Vector3.left * Time.deltaTime;
+			if (transform.position.x <= MinXMove)
 			{
 				Flip();
 			}
 		}
-		else if (base.transform.localScale.x < 0f)
+		else if (transform.localScale.x < 0f)
 		{
-			base.transform.position += Vector3.right * Time.deltaTime;
-			if (base.transform.position.x >= MaxXMove)
+			transform.position += Vector3.right * Time.deltaTime;
+			if (transform.position.x >= MaxXMove)
 			{
 				Flip();
 			}
@@ -231,17 +231,17 @@ public class Fish1 : MonoBehaviour
 		{
 			return;
 		}
-		float num = Mathf.Abs(base.transform.position.x - Player.transform.position.x);
+		float distanceToPlayer = Mathf.Abs(transform.position.x - Player.transform.position.x);
 		// The fish lunges only at a player in front of it.
-		if (num <= DistanceFollow && Player.transform.position.x < base.transform.position.x)
+		if (distanceToPlayer <= DistanceFollow && Player.transform.position.x < transform.position.x)
 		{
-			if (base.transform.localScale.x > 0f)
+			if (transform.localScale.x > 0f)
 			{
 				state = State.Move_Follow_ReadyAttack;
 				return;
 			}
 		}
-		if (num <= DistanceFollow && Player.transform.position.x > base.transform.position.x && base.transform.localScale.x < 0f)
+		if (distanceToPlayer <= DistanceFollow && Player.transform.position.x > transform.position.x && transform.localScale.x < 0f)
 		{
 			state = State.Move_Follow_ReadyAttack;
 		}
@@ -253,10 +253,9 @@ public class Fish1 : MonoBehaviour
 	/// </summary>
 	private bool CheckWall()
 	{
-		MoveDir = Player.transform.position - base.transform.position;
-		Vector2 vector = new Vector2(base.transform.position.x, base.transform.position.y);
-		RaycastHit2D raycastHit2D = MMDebug.RayCast(vector, MoveDir, DistanceFollow, 1 << LayerMask.NameToLayer("StaticEnvironment"), Color.yellow, true);
-		if (raycastHit2D)
+		MoveDir = Player.transform.position - transform.position;
+		RaycastHit2D wallHit = MMDebug.RayCast(new Vector2(transform.position.x, transform.position.y), MoveDir, DistanceFollow, 1 << LayerMask.NameToLayer("StaticEnvironment"), Color.yellow, true);
+		if (wallHit)
 		{
 			return true;
 		}
@@ -265,26 +264,25 @@ public class Fish1 : MonoBehaviour
 
 	private void Flip()
 	{
-		base.transform.localScale = new Vector3(base.transform.localScale.x * -1f, base.transform.localScale.y, 1f);
+		transform.localScale = new Vector3(transform.localScale.x * -1f, transform.localScale.y, 1f);
 	}
 
 	private void GetFollowInfo()
 	{
-		Vector3 vector = Player.transform.position - base.transform.position;
-		float num = 0f;
-		// 57.29578 converts radians to degrees. Left-facing fish add 180°. For example, a player
-		// straight below gives atan2 = -90°, which becomes 90°.
-		num = ((!(base.transform.localScale.x > 0f)) ? (Mathf.Atan2(vector.y, vector.x) * 57.29578f) : (180f + Mathf.Atan2(vector.y, vector.x) * 57.29578f));
-		QuaternionDir = Quaternion.Euler(new Vector3(0f, 0f, num));
-		MoveDir = Player.transform.position - base.transform.position;
+		Vector3 toPlayer = Player.transform.position - transform.position;
+		// Left-facing fish add 180°. For example, a player straight below gives atan2 = -90°,
+		// which becomes 90°.
+		float angle = transform.localScale.x > 0f ? 180f + Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg : Mathf.Atan2(toPlayer.y, toPlayer.x) * Mathf.Rad2Deg;
+		QuaternionDir = Quaternion.Euler(new Vector3(0f, 0f, angle));
+		MoveDir = Player.transform.position - transform.position;
 	}
 
 	private void FollowAndAttack()
 	{
 		// Moves at 3 units/s along the fixed direction until something on a Mask layer kills the
 		// fish.
-		base.transform.position += MoveDir.normalized * 3f * Time.deltaTime;
-		base.transform.rotation = Quaternion.Lerp(base.transform.rotation, QuaternionDir, Time.deltaTime * 3f);
+		transform.position += MoveDir.normalized * 3f * Time.deltaTime;
+		transform.rotation = Quaternion.Lerp(transform.rotation, QuaternionDir, Time.deltaTime * 3f);
 	}
 
 	/// <summary>
@@ -297,9 +295,9 @@ public class Fish1 : MonoBehaviour
 		{
 			StartCoroutine(FishDie());
 		}
-		if (c.gameObject.tag.Equals("Player"))
+		if (c.gameObject.tag.Equals(Tags.Player))
 		{
-			c.gameObject.GetComponent<CanTakeDamage>().TakeDamage(damage, Vector2.zero, base.gameObject);
+			c.gameObject.GetComponent<CanTakeDamage>().TakeDamage(damage, Vector2.zero, gameObject);
 		}
 		if (c.gameObject.tag.Equals("MainCamera"))
 		{
@@ -332,7 +330,7 @@ public class Fish1 : MonoBehaviour
 		rid2d.velocity = Vector3.zero;
 		rid2d.angularVelocity = 0f;
 		rid2d.gravityScale = 0f;
-		base.transform.rotation = Quaternion.identity;
+		transform.rotation = Quaternion.identity;
 		collider2D.enabled = true;
 		pool._OnDisable();
 	}
@@ -340,7 +338,7 @@ public class Fish1 : MonoBehaviour
 	private void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(new Vector3(TargetX - 0.2f, base.transform.position.y, 0f), new Vector3(TargetX + 0.2f, base.transform.position.y, 0f));
-		Gizmos.DrawLine(new Vector3(TargetX, base.transform.position.y - 0.2f, 0f), new Vector3(TargetX, base.transform.position.y + 0.2f, 0f));
+		Gizmos.DrawLine(new Vector3(TargetX - 0.2f, transform.position.y, 0f), new Vector3(TargetX + 0.2f, transform.position.y, 0f));
+		Gizmos.DrawLine(new Vector3(TargetX, transform.position.y - 0.2f, 0f), new Vector3(TargetX, transform.position.y + 0.2f, 0f));
 	}
 }
