@@ -88,7 +88,7 @@ public class Fish2 : MonoBehaviour
 
 	public void Init(Vector3 posInit, float _TargetY)
 	{
-		base.transform.position = posInit;
+		transform.position = posInit;
 		TargetY = _TargetY;
 		if (mesh == null)
 		{
@@ -105,7 +105,7 @@ public class Fish2 : MonoBehaviour
 	private void OnEnable()
 	{
 		isDie = false;
-		CurrentY = base.transform.position.y;
+		CurrentY = transform.position.y;
 		if (CurrentY < TargetY)
 		{
 			MinYMove = CurrentY;
@@ -138,16 +138,16 @@ public class Fish2 : MonoBehaviour
 	{
 		if (!IsUp)
 		{
-			base.transform.position += Vector3.down * Time.deltaTime;
-			if (base.transform.position.y <= MinYMove)
+			transform.position += Vector3.down * Time.deltaTime;
+			if (transform.position.y <= MinYMove)
 			{
 				IsUp = true;
 			}
 		}
 		else
 		{
-			base.transform.position += Vector3.up * Time.deltaTime;
-			if (base.transform.position.y >= MaxYMove)
+			transform.position += Vector3.up * Time.deltaTime;
+			if (transform.position.y >= MaxYMove)
 			{
 				IsUp = false;
 			}
@@ -160,9 +160,9 @@ public class Fish2 : MonoBehaviour
 		{
 			FishDie();
 		}
-		if (c.gameObject.tag.Equals("Player"))
+		if (c.gameObject.tag.Equals(Tags.Player))
 		{
-			c.gameObject.GetComponent<CanTakeDamage>().TakeDamage(damage * 2, Vector2.zero, base.gameObject);
+			c.gameObject.GetComponent<CanTakeDamage>().TakeDamage(damage * 2, Vector2.zero, gameObject);
 		}
 		if (c.gameObject.tag.Equals("MainCamera"))
 		{
@@ -194,7 +194,7 @@ public class Fish2 : MonoBehaviour
 	private void OnDrawGizmos()
 	{
 		Gizmos.color = Color.red;
-		Gizmos.DrawLine(new Vector3(base.transform.position.x, TargetY - 0.2f, 0f), new Vector3(base.transform.position.x, TargetY + 0.2f, 0f));
-		Gizmos.DrawLine(new Vector3(base.transform.position.x - 0.2f, TargetY, 0f), new Vector3(base.transform.position.x + 0.2f, TargetY, 0f));
+		Gizmos.DrawLine(new Vector3(transform.position.x, TargetY - 0.2f, 0f), new Vector3(transform.position.x, TargetY + 0.2f, 0f));
+		Gizmos.DrawLine(new Vector3(transform.position.x - 0.2f, TargetY, 0f), new Vector3(transform.position.x + 0.2f, TargetY, 0f));
 	}
 }

@@ -16,7 +16,7 @@ public class Fish3 : MonoBehaviour
 	{
 		if (IsMove)
 		{
-			base.transform.position += Vector3.right * Time.deltaTime;
+			transform.position += Vector3.right * Time.deltaTime;
 		}
 	}
 }
