@@ -40,7 +40,7 @@ public class Ballloon : MonoBehaviour
 
 	public void Init(Vector3 posInit)
 	{
-		base.transform.position = posInit;
+		transform.position = posInit;
 	}
 
 	private void Start()
@@ -59,12 +59,12 @@ public class Ballloon : MonoBehaviour
 	{
 		// A gravity scale of zero means "not yet released", so the random sink rate is picked only
 		// once per enable.
-		if (base.transform.position.x <= PlayerTransform.position.x + 6f && rid2d.gravityScale == 0f)
+		if (transform.position.x <= PlayerTransform.position.x + 6f && rid2d.gravityScale == 0f)
 		{
 			rid2d.gravityScale = Random.Range(0.07f, 0.08f);
 		}
 		// The state 0 check starts the explosion only once. State also drives the animator.
-		if (Vector3.Distance(PlayerTransform.position, base.transform.position) <= 2.5f && state == 0)
+		if (Vector3.Distance(PlayerTransform.position, transform.position) <= 2.5f && state == 0)
 		{
 			state = 1;
 			rid2d.gravityScale = 0.01f;
@@ -90,14 +90,14 @@ public class Ballloon : MonoBehaviour
 		rid2d.gravityScale = -0.3f;
 		col2d.enabled = false;
 		yield return new WaitForSeconds(5f);
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	private void CheckExplode()
 	{
-		if (Vector3.Distance(PlayerTransform.position, base.transform.position) <= 2f)
+		if (Vector3.Distance(PlayerTransform.position, transform.position) <= 2f)
 		{
-			PlayerTransform.GetComponent<CanTakeDamage>().TakeDamage(damage, Vector2.zero, base.gameObject);
+			PlayerTransform.GetComponent<CanTakeDamage>().TakeDamage(damage, Vector2.zero, gameObject);
 		}
 	}
 
@@ -107,7 +107,7 @@ public class Ballloon : MonoBehaviour
 		yield return new WaitForSeconds(0.2f);
 		rid2d.gravityScale = 0.5f;
 		yield return new WaitForSeconds(3f);
-		Object.Destroy(base.gameObject);
+		Object.Destroy(gameObject);
 	}
 
 	/// <summary>
@@ -115,12 +115,12 @@ public class Ballloon : MonoBehaviour
 	/// </summary>
 	private void OnTriggerEnter2D(Collider2D c)
 	{
-		if (c.gameObject.tag.Equals("BulletPlayer"))
+		if (c.gameObject.tag.Equals(Tags.BulletPlayer))
 		{
 			state = 2;
 			if (audioexplode2 != null)
 			{
-				PersistentSingleton<SoundManager2>.Instance.PlaySound(audioexplode2, base.transform.position);
+				PersistentSingleton<SoundManager2>.Instance.PlaySound(audioexplode2, transform.position);
 			}
 			StartCoroutine(Explode2());
 		}
