@@ -89,11 +89,11 @@ public class BlueBird : MonoBehaviour {
 
     void OnTriggerEnter2D(Collider2D c)
     {
-        if (c.gameObject.tag.Equals("BulletPlayer"))
+        if (c.gameObject.tag.Equals(Tags.BulletPlayer))
         {
             StartCoroutine(Die());
         }
-        if (c.gameObject.tag.Equals("Player"))
+        if (c.gameObject.tag.Equals(Tags.Player))
         {
             c.gameObject.GetComponent<CanTakeDamage>().TakeDamage(damage, Vector2.zero, gameObject);
         }

@@ -17,7 +17,7 @@ public class Cayanthit : MonoBehaviour ,CanTakeDamage
 	public void TakeDamage (int damage , Vector2 force , GameObject instigator)
 		{
 		// Only player bullets destroy the hazard; other damage is ignored.
-		if (instigator.tag.Equals ("BulletPlayer")) 
+		if (instigator.tag.Equals (Tags.BulletPlayer)) 
 			{
 			EffManager.instance.CreatExplodeEff (transform.position);
 			Destroy (gameObject);

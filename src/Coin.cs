@@ -60,7 +60,7 @@ public class Coin : MonoBehaviour {
 	void OnTriggerEnter2D (Collider2D other)
 		{
 		
-		if (other.gameObject.tag.Equals ("Player")) 
+		if (other.gameObject.tag.Equals (Tags.Player)) 
 			{
 			
 			//add coin
