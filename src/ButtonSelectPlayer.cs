@@ -9,8 +9,8 @@ public class ButtonSelectPlayer : MonoBehaviour {
 
 	// Update is called once per frame
 	void Update () {
-        int indexAge = PlayerPrefs.GetInt("IndexCharacterCurrent");
-        _renderButton.sprite = _imgIcon[indexAge];
+        int characterIndex = PlayerPrefs.GetInt("IndexCharacterCurrent");
+        _renderButton.sprite = _imgIcon[characterIndex];
 	}
     public void Show()
     {
