@@ -34,7 +34,7 @@ public class FightQuest : MonoBehaviour
 	private bool IsFightQuestDone;
 
 	private int indexPos;
-	private string[] nameenemypool = {
+	private string[] enemyPoolNames = {
 		"MO1Enemy","MO2Enemy","MO3Enemy","MO4Enemy","MO5Enemy","MO6Enemy","MushroomEnemy","SnailEnemy","TurtleEnemy","ChuotChui","MO7Enemy"
 	};
 	#endregion
@@ -65,8 +65,8 @@ public class FightQuest : MonoBehaviour
 	}
 	#endregion
 
-	void OnEnemyDieOnFightPosition(int param){
-		PositionClones [param].Value = 0;
+	void OnEnemyDieOnFightPosition(int positionId){
+		PositionClones [positionId].Value = 0;
 	}
 
 	/// <summary>
@@ -104,10 +104,10 @@ public class FightQuest : MonoBehaviour
 	/// restores the left bound in one step.
 	/// </summary>
 	IEnumerator  ChangeBoundCameraEff(){
-		float br = _Camera.GetComponent<ProCamera2DNumericBoundaries> ().RightBoundary;
-		while(br <= RightBoundaryInit) {
-			br += 0.1f;
-			_Camera.GetComponent<ProCamera2DNumericBoundaries> ().RightBoundary = br;
+		float rightBoundary = _Camera.GetComponent<ProCamera2DNumericBoundaries> ().RightBoundary;
+		while(rightBoundary <= RightBoundaryInit) {
+			rightBoundary += 0.1f;
+			_Camera.GetComponent<ProCamera2DNumericBoundaries> ().RightBoundary = rightBoundary;
 			yield return new WaitForSeconds (0.005f);
 		}
 		_Camera.GetComponent<ProCamera2DNumericBoundaries> ().LeftBoundary = LeftBoundaryInit;
@@ -176,9 +176,9 @@ public class FightQuest : MonoBehaviour
 		}
 		int posIndex = indexPos;
 		if (PositionClones [posIndex].Value == 0) {
-			int IDEnemy = Random.Range (0, Enemies.Count);
-			// type is 1-based into nameenemypool: type 1 spawns "MO1Enemy".
-			int enemyId = Enemies[IDEnemy].type;
+			int configIndex = Random.Range (0, Enemies.Count);
+			// type is 1-based into enemyPoolNames: type 1 spawns "MO1Enemy".
+			int enemyId = Enemies[configIndex].type;
 			if (enemyId == 5 || enemyId == 6) {
 				// At the shooter cap a new random config is drawn while one that is not a shooter is
 				// left, else nothing spawns until a shooter dies; with one config left the cap is
@@ -193,22 +193,22 @@ public class FightQuest : MonoBehaviour
 						indexPos = 0;
 					}
 					CurrentEnemyShootInScreen ++;
-					Transform enemy = PoolManager.Pools ["Enemy"].Spawn (nameenemypool [enemyId - 1], PositionClones [posIndex].T.transform.position, Quaternion.identity);
+					Transform enemy = PoolManager.Pools ["Enemy"].Spawn (enemyPoolNames [enemyId - 1], PositionClones [posIndex].T.transform.position, Quaternion.identity);
 					Health health = enemy.GetComponent<Health> ();
 					health.SetFight (enemyId, true,posIndex);
 					PositionClones [posIndex].Value = 1;
-					Enemies.RemoveAt (IDEnemy);
+					Enemies.RemoveAt (configIndex);
 				}
 			} else {
 				indexPos ++;
 				if (indexPos > PositionClones.Length - 1) {
 					indexPos = 0;
 				}
-				Transform enemy = PoolManager.Pools ["Enemy"].Spawn (nameenemypool [enemyId - 1], PositionClones [posIndex].T.transform.position, Quaternion.identity);
+				Transform enemy = PoolManager.Pools ["Enemy"].Spawn (enemyPoolNames [enemyId - 1], PositionClones [posIndex].T.transform.position, Quaternion.identity);
 				Health health = enemy.GetComponent<Health> ();
 				health.SetFight (enemyId, true,posIndex);
 				PositionClones [posIndex].Value = 1;
-				Enemies.RemoveAt (IDEnemy);
+				Enemies.RemoveAt (configIndex);
 			}
 		} else {
 			// Ends at a free slot, since the check above returns when every slot is taken.
