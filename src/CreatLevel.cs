@@ -20,8 +20,8 @@ public class CreatLevel : MonoBehaviour {
 	public GameObject[] enemiesFly;
 	public GameObject[] items;
 	public bool IsLevelPortrait;
-	JsonData data1;
-	JsonData data2;
+	JsonData enemyData;
+	JsonData itemData;
 
 	public enum LevelType
 	{
@@ -440,9 +440,9 @@ public class CreatLevel : MonoBehaviour {
 	}
 	void CreatJsonDataLevelDefault()
 	{
-		// data1 is shared with the SetJsonData helpers, which append to it, so it must be reset to
+		// enemyData is shared with the SetJsonData helpers, which append to it, so it must be reset to
 		// an empty array before each write.
-		data1 = JsonMapper.ToObject("[]");
+		enemyData = JsonMapper.ToObject("[]");
 		for (int i = 0; i < listdata_enemy.Count; i++) {
 			GameObject obj = listdata_enemy [i];
 			JsonData data = new JsonData ();
@@ -458,11 +458,11 @@ public class CreatLevel : MonoBehaviour {
 				SetJsonDataEnemy (data, "Skeleton", 13, skeleton.IsContainKey, obj.transform.position.x, obj.transform.position.y);
 			}
 		}
-		WriteJson ("Enemy" + LevelConfig, data1);
+		WriteJson ("Enemy" + LevelConfig, enemyData);
 	}
 	void CreatJsonDataLevelSwim()
 	{
-		data1 = JsonMapper.ToObject("[]");
+		enemyData = JsonMapper.ToObject("[]");
 		for (int i = 0; i < listdata_enemy.Count; i++) {
 			GameObject obj = listdata_enemy [i];
 			JsonData data = new JsonData ();
@@ -497,11 +497,11 @@ public class CreatLevel : MonoBehaviour {
 				SetJsonDataSwim (data, "TrapBullet3", trap.transform.localScale.y, obj.transform.position.x, obj.transform.position.y, 0);
 			}
 		}
-		WriteJson ("Enemy" + LevelConfig, data1);
+		WriteJson ("Enemy" + LevelConfig, enemyData);
 	}
 	void CreatJsonDataLevelFly()
 	{
-		data1 = JsonMapper.ToObject("[]");
+		enemyData = JsonMapper.ToObject("[]");
 		for(int i = 0; i < listdata_enemy.Count; i++){
 			GameObject obj = listdata_enemy[i];
 			JsonData data = new JsonData();
@@ -522,13 +522,13 @@ public class CreatLevel : MonoBehaviour {
 				SetJsonDataFly(data, "BlueBird", trap.transform.position.x, trap.transform.position.y, 0);
 			}
 		}
-		WriteJson ("Enemy" + LevelConfig, data1);
+		WriteJson ("Enemy" + LevelConfig, enemyData);
 	}
 	void CreatJsonDataItem()
 	{
-		// data2 holds items only; it is reset here for the same reason data1 is reset before
+		// itemData holds items only; it is reset here for the same reason enemyData is reset before
 		// enemies.
-		data2 = JsonMapper.ToObject("[]");
+		itemData = JsonMapper.ToObject("[]");
 		for (int i = 0; i < listdata_items.Count; i++) {
 			GameObject obj = listdata_items [i];
 			JsonData data = new JsonData ();
@@ -555,7 +555,7 @@ public class CreatLevel : MonoBehaviour {
 				SetJsonDataItem (data, "Shoe", obj.transform.position.x, obj.transform.position.y);
 			}
 		}
-		WriteJson ("Item" + LevelConfig, data2);
+		WriteJson ("Item" + LevelConfig, itemData);
 	}
 	/// <summary>
 	/// Removes every enemy, trap and item of all level types from the scene, regardless of the
@@ -662,11 +662,11 @@ public class CreatLevel : MonoBehaviour {
 			DestroyImmediate(mushroom[i].gameObject);
 		}
 	}
-		void WriteJson(string v, JsonData data)
+		void WriteJson(string fileName, JsonData data)
 	{
 		// Files go under Assets/Resources/LevelConfigs; with LevelConfig "3" the enemy file is
 		// Enemy3.txt and the item file Item3.txt. The LevelConfigs folder must already exist.
-		string filePath = Application.dataPath + "/Resources/LevelConfigs/"+ v + ".txt";
+		string filePath = Application.dataPath + "/Resources/LevelConfigs/"+ fileName + ".txt";
 		// Any existing file is replaced in full, never merged.
 		if (File.Exists (filePath)) {
 			File.Delete (filePath);
@@ -676,7 +676,7 @@ public class CreatLevel : MonoBehaviour {
 		writer.Close ();
 	}
 	/// <summary>
-	/// Appends to data1, so the caller must have reset data1 first. Field names here must match the
+	/// Appends to enemyData, so the caller must have reset enemyData first. Field names here must match the
 	/// keys LoadConfigSwim reads.
 	/// </summary>
 	void SetJsonDataSwim(JsonData d, string name, float scalesize, float x, float y, float targetmove)
@@ -686,10 +686,10 @@ public class CreatLevel : MonoBehaviour {
 		d["pos_x"] = x;
 		d["pos_y"] = y;
 		d["targetmove"] = targetmove;
-		data1.Add (d);
+		enemyData.Add (d);
 	}
 	/// <summary>
-	/// Appends to data1 with the keys LoadConfigFly reads.
+	/// Appends to enemyData with the keys LoadConfigFly reads.
 	/// </summary>
 	void SetJsonDataFly(JsonData d, string name, float x, float y, float rotate_z)
 	{
@@ -697,10 +697,10 @@ public class CreatLevel : MonoBehaviour {
 		d["pos_x"] = x;
 		d["pos_y"] = y;
 		d["rotate_z"] = rotate_z;
-		data1.Add (d);
+		enemyData.Add (d);
 	}
 	/// <summary>
-	/// Appends to data1 with the keys LoadConfigEnemyDefault reads; type is the 1-based prefab
+	/// Appends to enemyData with the keys LoadConfigEnemyDefault reads; type is the 1-based prefab
 	/// slot.
 	/// </summary>
 	void SetJsonDataEnemy(JsonData d, string name, int type, bool iskey, float x, float y)
@@ -710,16 +710,16 @@ public class CreatLevel : MonoBehaviour {
 		d["isKey"] = iskey;
 		d["pos_x"] = x;
 		d["pos_y"] = y;
-		data1.Add (d);
+		enemyData.Add (d);
 	}
 	/// <summary>
-	/// Appends to data2, which holds items only.
+	/// Appends to itemData, which holds items only.
 	/// </summary>
 	void SetJsonDataItem(JsonData d, string name, float x, float y)
 	{
 		d["name"] = name;
 		d["pos_x"] = x;
 		d["pos_y"] = y;
-		data2.Add (d);
+		itemData.Add (d);
 	}
 }
