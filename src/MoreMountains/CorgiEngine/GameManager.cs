@@ -65,11 +65,11 @@ namespace MoreMountains.CorgiEngine
 				Destroy(gameObject);
 			}
 
-			int t = PlayerPrefs.GetInt("IndexCharacterCurrent");
+			int characterIndex = PlayerPrefs.GetInt("IndexCharacterCurrent");
 			// The prefab is chosen by the saved index, e.g. 2 loads Character/NV2, so it must
 			// exist under Resources.
-			GameObject p = Instantiate(Resources.Load("Character/NV" + t), Vector3.zero, Quaternion.identity) as GameObject;
-			this.Player = p.GetComponent<CharacterBehavior>();
+			GameObject playerObject = Instantiate(Resources.Load("Character/NV" + characterIndex), Vector3.zero, Quaternion.identity) as GameObject;
+			this.Player = playerObject.GetComponent<CharacterBehavior>();
 
 			// _Camera must carry a ProCamera2D component that follows the spawned player.
 			this._Camera.GetComponent<ProCamera2D>().AddCameraTarget(this.Player.transform, 1, 1, 0, new Vector2(1, 2));
