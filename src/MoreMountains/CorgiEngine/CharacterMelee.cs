@@ -22,7 +22,7 @@ namespace MoreMountains.CorgiEngine
 
 		protected CharacterBehavior _characterBehavior;
 		protected CorgiController _CorgiController;
-		private  ProCamera2DShake MainCamera;
+		private  ProCamera2DShake _cameraShake;
 		/// Sounds
 
 		[Header("Sounds")]
@@ -31,7 +31,7 @@ namespace MoreMountains.CorgiEngine
 		public AudioClip PlayerJumpKickSfx;
 
 		MainCharacter _MainCharacter;
-		private float dCheck;
+		private float _meleeRayLength;
 
 		private bool IsEnableForceJumpKick;
 		private int CountPunch;
@@ -45,23 +45,23 @@ namespace MoreMountains.CorgiEngine
 			DamageKickToGive= GameData.GetValueUpgradeItem(IndexCharacter,5);
 			DamageJumpKickToGive= GameData.GetValueUpgradeItem(IndexCharacter,3);
 
-			MainCamera = GameManager.Instance._Camera.GetComponent<ProCamera2DShake>();
+			_cameraShake = GameManager.Instance._Camera.GetComponent<ProCamera2DShake>();
 			_MainCharacter =this.GetComponent<MainCharacter>();
 			_characterBehavior = GetComponent<CharacterBehavior>();
 			_CorgiController = GetComponent<CorgiController> ();	
 
-			// dCheck is the melee ray length. It stays 0 for any index other than 0, 1 or 2.
+			// The melee ray length stays 0 for any index other than 0, 1 or 2.
 			if(IndexCharacter==0)
 			{
-				dCheck=1.3f;
+				_meleeRayLength=1.3f;
 			}
 			else if(IndexCharacter==1)
 			{
-				dCheck=1.6f;
+				_meleeRayLength=1.6f;
 			}
 			else if(IndexCharacter==2)
 			{
-				dCheck=1.6f;
+				_meleeRayLength=1.6f;
 			}
 		}
 		protected virtual void Update ()
@@ -128,7 +128,7 @@ namespace MoreMountains.CorgiEngine
 					// Sent animation hit and shake
 					if(IsEnableForceJumpKick)
 					{						
-						MainCamera.Shake();// Shake
+						_cameraShake.Shake();// Shake
 						StartCoroutine (this.AddForceJumpEff( new Vector2(2,7)));
 						IsEnableForceJumpKick=false;						
 					}
@@ -146,7 +146,7 @@ namespace MoreMountains.CorgiEngine
 				}
 			}
 		}
-		IEnumerator AddForceJumpEff(Vector2 f)
+		IEnumerator AddForceJumpEff(Vector2 force)
 		{
 			// Controller updates are held for 0.2 s so the rebound force is not overridden. The
 			// push goes away from facing: (2,7) facing right gives (-2,7).
@@ -154,11 +154,11 @@ namespace MoreMountains.CorgiEngine
 			
 			if(_characterBehavior._isFacingRight)
 			{
-				_CorgiController.SetForce(new Vector2(-f.x,f.y));									
+				_CorgiController.SetForce(new Vector2(-force.x,force.y));									
 			}
 			else
 			{
-				_CorgiController.SetForce(new Vector2(f.x,f.y));	
+				_CorgiController.SetForce(new Vector2(force.x,force.y));	
 			}
 			yield return new WaitForSeconds (0.2f);
 			
@@ -223,8 +223,8 @@ namespace MoreMountains.CorgiEngine
 				///Raycast
 				Vector2 raycastOrigin = new Vector2(this.transform.position.x,this.transform.position.y);
 			
-				// The sign of localScale.x picks a left or right cast, and dCheck sets its length.
-				RaycastHit2D[] hits = Physics2D.RaycastAll(raycastOrigin, Vector2.right * this.transform.localScale.x, dCheck, CollisionMask);
+				// The sign of localScale.x picks a left or right cast, and _meleeRayLength sets its length.
+				RaycastHit2D[] hits = Physics2D.RaycastAll(raycastOrigin, Vector2.right * this.transform.localScale.x, _meleeRayLength, CollisionMask);
 			
 		 		if (hits == null)
 					yield break;
