@@ -135,8 +135,6 @@ namespace MoreMountains.CorgiEngine
 		IEnumerator FireProjectile(float delay)
 		{
 			yield return new WaitForSeconds(delay);			
-			float HorizontalShoot = _horizontalMove;
-			float VerticalShoot = _verticalMove;
 			
 			if (_weapon.ProjectileFireLocation==null)
 			{
@@ -147,9 +145,9 @@ namespace MoreMountains.CorgiEngine
 			
 			// Facing is read after the DelayShoot wait, so a flip during the delay changes the
 			// shot direction.
-			bool _facingRight=this.transform.localScale.x>0;
+			bool facingRight=this.transform.localScale.x>0;
 			
-			if (_facingRight)
+			if (facingRight)
 			{
 				direction=Vector2.right;
 			}
