@@ -90,7 +90,7 @@ namespace MoreMountains.CorgiEngine
         public virtual void TakeDamage(int damage, Vector2 force, GameObject instigator)
         {
             // Dead enemies ignore further hits, so the death sequence starts only once.
-            if ((CurrentHealth <= 0))
+            if (CurrentHealth <= 0)
             {
                 return;
             }
