@@ -384,8 +384,7 @@ namespace MoreMountains.CorgiEngine
             }
             // The float cast keeps the HUD fraction from being truncated, so 3 of 5 gives 0.6. A
             // max of zero gives NaN.
-            float per = Health / (float)GameData.GetValueUpgradeItem(IndexCharacter, 0);
-            GameManager.Instance.UpdatePlayerHealth(per);
+            GameManager.Instance.UpdatePlayerHealth(Health / (float)GameData.GetValueUpgradeItem(IndexCharacter, 0));
         }
 
         public void EatStarkey()
