@@ -52,7 +52,7 @@ namespace MoreMountains.CorgiEngine
 		[HideInInspector]
 		public LoadSubMap submap;               // Submap
 
-        private RectTransform rectlv;
+        private RectTransform _levelTitle;
         private bool IsLoadEnemy;
         /// <summary>
         /// Boss levels forward enemy deaths to their quest. Without a quest, the call does nothing.
@@ -94,9 +94,9 @@ namespace MoreMountains.CorgiEngine
 			{
 				// The title object is looked up by name, so it must exist in the scene with a Text
 				// component as its first child.
-				rectlv = GameObject.Find("LevelCurentText").transform.GetComponent<RectTransform>();
-				rectlv.anchoredPosition=Vector2.zero;
-			((rectlv.GetChild(0)).GetComponent<Text>()).text= "World " + GameData.GetMapCurrent()+"-"+GameData.GetLevelCurrent();
+				_levelTitle = GameObject.Find("LevelCurentText").transform.GetComponent<RectTransform>();
+				_levelTitle.anchoredPosition=Vector2.zero;
+			_levelTitle.GetChild(0).GetComponent<Text>().text= "World " + GameData.GetMapCurrent()+"-"+GameData.GetLevelCurrent();
 				// Non-AutoRun levels hide the overlay after 0.5 s and the title after a further 1
 				// s. AutoRun levels show a 3-2-1 countdown before auto-run begins, about 3 s in
 				// total.
@@ -107,22 +107,22 @@ namespace MoreMountains.CorgiEngine
 					yield return new WaitForSeconds(1f);
 					// The title is hidden by moving it 1000 units up rather than by deactivating
 					// it.
-					rectlv.anchoredPosition=new Vector2(0f,1000f);
+					_levelTitle.anchoredPosition=new Vector2(0f,1000f);
 				}
 				else
 				{
 					yield return new WaitForSeconds(0.5f);
 					GameObject.Find("Canvas3").transform.GetChild(0).gameObject.SetActive(false);
 					yield return new WaitForSeconds(0.5f);
-					rectlv.GetChild(0).GetComponent<Text>().text= "3";
+					_levelTitle.GetChild(0).GetComponent<Text>().text= "3";
 					yield return new WaitForSeconds(0.5f);
-					rectlv.GetChild(0).GetComponent<Text>().text = "2";
+					_levelTitle.GetChild(0).GetComponent<Text>().text = "2";
 					yield return new WaitForSeconds(0.5f);
-					rectlv.GetChild(0).GetComponent<Text>().text = "1";
+					_levelTitle.GetChild(0).GetComponent<Text>().text = "1";
 					yield return new WaitForSeconds(0.5f);
-					rectlv.GetChild(0).GetComponent<Text>().text = "Run...";
+					_levelTitle.GetChild(0).GetComponent<Text>().text = "Run...";
 					yield return new WaitForSeconds(0.5f);
-					rectlv.anchoredPosition=new Vector2(0f,1000f);
+					_levelTitle.anchoredPosition=new Vector2(0f,1000f);
 					// Auto-run starts only after the countdown, so the player stays still during
 					// the intro.
 					_player.GetComponent<MainCharacter>().SetAutoRun();
