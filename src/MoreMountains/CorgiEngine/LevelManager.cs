@@ -429,8 +429,7 @@ namespace MoreMountains.CorgiEngine
                 if(name=="Fish1")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[0],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Fish1 f1 = enemy.GetComponent<Fish1>();
-                    f1.Init(new Vector3(pos_x, pos_y,0f),targetmove,scalesize);
+                    enemy.GetComponent<Fish1>().Init(new Vector3(pos_x, pos_y,0f),targetmove,scalesize);
                     
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -439,8 +438,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="Fish2")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[1],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Fish2 f2 = enemy.GetComponent<Fish2>();
-                    f2.Init(new Vector3(pos_x, pos_y,0f),targetmove);
+                    enemy.GetComponent<Fish2>().Init(new Vector3(pos_x, pos_y,0f),targetmove);
                     
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -449,8 +447,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="Fish4")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[2],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Fish4 f4 = enemy.GetComponent<Fish4>();
-                    f4.Init(new Vector3(pos_x, pos_y,0f));
+                    enemy.GetComponent<Fish4>().Init(new Vector3(pos_x, pos_y,0f));
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -459,8 +456,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="Fish5")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[3],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Fish5 f5 = enemy.GetComponent<Fish5>();
-                    f5.Init(new Vector3(pos_x, pos_y,0f),targetmove,scalesize);
+                    enemy.GetComponent<Fish5>().Init(new Vector3(pos_x, pos_y,0f),targetmove,scalesize);
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -469,8 +465,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="TrapOcsen")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[4],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    TrapOcsen f6 = enemy.GetComponent<TrapOcsen>();
-                    f6.Init(new Vector3(pos_x, pos_y,0f));
+                    enemy.GetComponent<TrapOcsen>().Init(new Vector3(pos_x, pos_y,0f));
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -479,8 +474,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="TrapBullet2")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[5],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    TrapBullet2 f7 = enemy.GetComponent<TrapBullet2>();
-                    f7.Init(new Vector3(pos_x, pos_y,0f),scalesize);
+                    enemy.GetComponent<TrapBullet2>().Init(new Vector3(pos_x, pos_y,0f),scalesize);
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -489,8 +483,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="TrapBullet3")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[6],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    TrapBullet3 f8 = enemy.GetComponent<TrapBullet3>();
-                    f8.Init(new Vector3(pos_x, pos_y,0f),scalesize);
+                    enemy.GetComponent<TrapBullet3>().Init(new Vector3(pos_x, pos_y,0f),scalesize);
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -518,8 +511,7 @@ namespace MoreMountains.CorgiEngine
                 if(name=="Balloon")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[0],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Ballloon f1 = enemy.GetComponent<Ballloon>();
-                    f1.Init(new Vector3(pos_x, pos_y,0f));
+                    enemy.GetComponent<Ballloon>().Init(new Vector3(pos_x, pos_y,0f));
                     
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -530,8 +522,7 @@ namespace MoreMountains.CorgiEngine
                     // Only Electric uses rotate_z, both for its spawn rotation and for its Init
                     // call. The field must still be present in every entry.
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[1],new Vector3(pos_x,pos_y,0f),Quaternion.Euler(0f, 0f, rot_z));
-                    Trap_electric f2 = enemy.GetComponent<Trap_electric>();
-                    f2.Init(new Vector3(pos_x, pos_y,0f),rot_z);
+                    enemy.GetComponent<Trap_electric>().Init(new Vector3(pos_x, pos_y,0f),rot_z);
                     
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -540,8 +531,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="Pig")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[2],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    Pig f3 = enemy.GetComponent<Pig>();
-                    f3.Init(new Vector3(pos_x, pos_y,0f));
+                    enemy.GetComponent<Pig>().Init(new Vector3(pos_x, pos_y,0f));
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
@@ -550,8 +540,7 @@ namespace MoreMountains.CorgiEngine
                 else if(name=="BlueBird")
                 {
                     Transform enemy=PoolManager.Pools["Enemy"].Spawn(listname[3],new Vector3(pos_x,pos_y,0f),Quaternion.identity);
-                    BlueBird f4 = enemy.GetComponent<BlueBird>();
-                    f4.Init(new Vector3(pos_x, pos_y,0f));
+                    enemy.GetComponent<BlueBird>().Init(new Vector3(pos_x, pos_y,0f));
 
                     enemy.gameObject.transform.parent=this.gameObject.transform;
                     enemy.gameObject.SetActive(false);
