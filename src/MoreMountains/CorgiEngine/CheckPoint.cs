@@ -50,14 +50,14 @@ namespace MoreMountains.CorgiEngine
 
         IEnumerator ShowTutCheckPoint()
         {
-            RectTransform t = GameObject.Find("SavePointTut").transform.GetComponent<RectTransform>();
+            RectTransform tutorial = GameObject.Find("SavePointTut").transform.GetComponent<RectTransform>();
             Time.timeScale = 0.1f;            
-            t.anchoredPosition = Vector2.zero;
+            tutorial.anchoredPosition = Vector2.zero;
             // WaitForSeconds counts scaled time, so at 0.1 scale this wait lasts ten times longer
             // in real time.
             yield return new WaitForSeconds(Time.deltaTime * 15);
             Time.timeScale = 1f;            
-            t.anchoredPosition = new Vector2(0, 1000);
+            tutorial.anchoredPosition = new Vector2(0, 1000);
         }
 
 		public virtual void SpawnPlayer(CharacterBehavior player)
